@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using Jp.Velrivan.Checker.Common.Util;
 
 namespace Jp.Velrivan.Checker.Common.Parse
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using System.Text.RegularExpressions;
-using Jp.Velrivan.Checker.Common.Conf;
 using Jp.Velrivan.Checker.Common.Util;
 using Jp.Velrivan.Checker.Common.Reader;
 

@@ -59,7 +59,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             catch (Exception)
             {
                 // 例外通知
-                throw new VelriVanException(Constant.ERR_CODE_VC040010, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC040010));
+                throw new VelriVanException(Constants.ERRMSG_040010, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_040010));
             }
 
             // Returns the list built from the "VendorInfo" entries of the reply.
@@ -96,7 +96,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             catch (Exception)
             {
                 // 例外通知
-                throw new VelriVanException(Constant.ERR_CODE_VC040010, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC040010));
+                throw new VelriVanException(Constants.ERRMSG_040010, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_040010));
             }
 
             // Sets retCd, errCd, errMsg and totalResRet from the first status:Status element; if
@@ -113,7 +113,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             else if (totalResRet == 0 && nProc != 1)
             {
                 // データが取得できない場合、例外を通知
-                throw new VelriVanException(Constant.ERR_CODE_VC030015, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030015));
+                throw new VelriVanException(Constants.ERRMSG_030015, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030015));
             }
 
         }

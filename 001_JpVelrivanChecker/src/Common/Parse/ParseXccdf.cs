@@ -355,7 +355,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             catch (Exception)
             {
                 // 例外通知
-                throw new VelriVanException(Constant.ERR_CODE_VC030022, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030022));
+                throw new VelriVanException(Constants.ERRMSG_030022, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030022));
             }
         }
 
@@ -381,7 +381,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             else if (totalResRet == 0)
             {
                 // 例外通知
-                throw new VelriVanException(Constant.ERR_CODE_VC030020, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030020), 1);
+                throw new VelriVanException(Constants.ERRMSG_030020, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030020), 1);
             }
         }
         
@@ -475,7 +475,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
                                             else
                                             {
                                                 // ノードが存在しない
-                                                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                                                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                                             }
                                         }
                                     }
@@ -483,19 +483,19 @@ namespace Jp.Velrivan.Checker.Common.Parse
                                     {
                                         // Reports missing or invalid nodes (VC030021), as do all
                                         // the other structural failures below.
-                                        throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                                        throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                                     }
                                 }
 
                             }
                             else
                             {
-                                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                             }
                         }
                         else
                         {
-                            throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                            throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                         }
                     }
                 }
@@ -503,7 +503,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             else
             {
                 // A reply with no usable Benchmark element is treated as structurally invalid.
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
         }
 
@@ -551,7 +551,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
                                 else
                                 {
                                     // Any non-element select node fails the whole parse.
-                                    throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                                    throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                                 }
                             }
                         }
@@ -560,7 +560,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             }
             else
             {
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
             // The list may contain ids from several Profiles that share the Benchmark id.
             return selectIdRefList;
@@ -607,13 +607,13 @@ namespace Jp.Velrivan.Checker.Common.Parse
                 if (valueID == null)
                 {
                     // ノードが存在しない
-                    throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                    throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                 }
             }
             else
             {
                 // ノードが存在しない
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
             // Valueノード要素取得
             for (; valuePos < valueNodeList.Count; valuePos++)
@@ -637,7 +637,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             if (valuePos == valueNodeList.Count)
             {
                 // ノードが存在しない
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
             // This is an index into valueNodeList, for example 2 when the third Value has the
             // matching id.
@@ -691,17 +691,17 @@ namespace Jp.Velrivan.Checker.Common.Parse
                     }
                     else
                     {
-                        throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                        throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                     }
                 }
                 else
                 {
-                    throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                    throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                 }
             }
             else
             {
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
             
             //検証基準取得
@@ -713,7 +713,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             }
             else
             {
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
 
             // 検証詳細結果
@@ -725,7 +725,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
             }
             else
             {
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
             return chkItemName;
         }
@@ -798,12 +798,12 @@ namespace Jp.Velrivan.Checker.Common.Parse
                 }
                 else
                 {
-                    throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                    throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                 }
             }
             else
             {
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
         }
 
@@ -830,12 +830,12 @@ namespace Jp.Velrivan.Checker.Common.Parse
                 }
                 else
                 {
-                    throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                    throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
                 }
             }
             else
             {
-                throw new VelriVanException(Constant.ERR_CODE_VC030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constant.ERR_CODE_VC030021));
+                throw new VelriVanException(Constants.ERRMSG_030021, xmlReaderErr.GetElementValueByTagName("errmsg", Constants.ERRMSG_030021));
             }
         }
     }

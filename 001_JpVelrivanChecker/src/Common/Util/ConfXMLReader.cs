@@ -87,7 +87,7 @@ namespace Jp.Velrivan.Checker.Common.Util
 				pPath = path.Substring(0, (idx) - (0));
 			}
 
-			return pPath + System.IO.Path.DirectorySeparatorChar + "4_Reference" + System.IO.Path.DirectorySeparatorChar + fileName;
+			return pPath + System.IO.Path.DirectorySeparatorChar + "4_Reference" + System.IO.Path.DirectorySeparatorChar + fileName.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using Jp.Velrivan.Checker.Common.Util;
-using Jp.Velrivan.Checker.Common.Util.Rus.Dto;
 using System;
 
  
