@@ -545,10 +545,10 @@ namespace Jp.Velrivan.Checker.VersionChecker
 
                             //設定した製品名とCPE名が等しい物を検索する。Platform情報も取得
                             nExitCode = 10;
-                            // strTmpCpe is reassigned here, so after this loop it holds the CPE of
-                            // the last related definition fetched, not the selected product's CPE.
-                            strTmpCpe = objParseOval.GetJvnmetaRefid(strOvalNumber);
-                            if (strTmpCpe == null)
+                            // The related definition's CPE is kept apart from strTmpCpe, which
+                            // stays the selected product's CPE.
+                            string strSameCpe = objParseOval.GetJvnmetaRefid(strOvalNumber);
+                            if (strSameCpe == null)
                             {
                                 string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                                 throw new VelriVanException("VC030006", erremssage);
@@ -560,7 +560,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                             {
                                 foreach (string strV2ModeCpe in listV2ModeCpe)
                                 {
-                                    if(strTmpCpe.IndexOf(strV2ModeCpe) != -1){
+                                    if(strSameCpe.IndexOf(strV2ModeCpe) != -1){
                                         bV2FlagSame = true;
                                         break;
                                     }
@@ -579,7 +579,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                             if (bResult)
                             {
                                 listDefOvalId.Add(strOvalNumber);
-                                mapCpeTitle[strOvalNumber] = strTmpCpe;
+                                mapCpeTitle[strOvalNumber] = strSameCpe;
                             }
                         }
                     }
@@ -615,8 +615,6 @@ namespace Jp.Velrivan.Checker.VersionChecker
 
                         mapParam["cpeName"] = strCpe;
 
-                        // This uses whatever strTmpCpe holds at this point, which may be a related
-                        // definition's CPE, not the selected product's.
                         string strEdition = GetEditionInCpe(strTmpCpe);
 
                         if (b64flg == true)

@@ -325,9 +325,8 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				regValues = new List<string>();
 				
 				if(bV2Mode){
-						// V2 mode applies when any definition's title ends with "velrivan_v2_mode",
-						// whose 13 characters the length check relies on. A definition without a
-						// title gives null here and throws.
+						// V2 mode applies when any definition's title ends with "velrivan_v2_mode"
+						// (16 characters). A definition without a title gives null here and throws.
 						XmlNodeList analysisNodeList = docElement.GetElementsByTagName("definitions").Item(0).ChildNodes;
 						for (int i = 0; i < analysisNodeList.Count; i++) {
 							
@@ -335,7 +334,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 							if (analysisNodeList.Item(i).NodeType == XmlNodeType.Element) {
 								String tagName = GetDefinitionTitle(analysisNode);
 								int idNumber = tagName.IndexOf ("velrivan_v2_mode");
-								if(idNumber != -1 && idNumber == tagName.Length - 13){
+								if(idNumber != -1 && idNumber == tagName.Length - 16){
 									this.bV2ModeAnalysis = true;
 								}
 							}
@@ -599,9 +598,9 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 										Environment.OSVersion.Platform == PlatformID.Win32NT){
 										if(String.IsNullOrEmpty(objectReg.strDataType)){
 											// When the state is null, this line throws and
-											// surfaces as VC040012. The XCCDF recommended value,
-											// not a data type, is the fallback assigned here.
-											objectReg.strDataType = !string.IsNullOrEmpty(stateReg.strDataType) ? stateReg.strDataType : this.strXCCDFRecommendValue;
+											// surfaces as VC040012. The XCCDF data type is the
+											// fallback assigned here.
+											objectReg.strDataType = !string.IsNullOrEmpty(stateReg.strDataType) ? stateReg.strDataType : this.strXCCDFDataType;
 										}
 										objectReg.GetPCValue(true);
 									}else {
@@ -978,8 +977,8 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				// true and 1 false gives true, and 2 true and 1 false gives false.
 				bResult = nTrue == nFalse ? true : false;
 			} else if (strOperate.Equals("ONE")) {
-				// ONE uses the same count rule as NOT here.
-				bResult = nTrue == 0 || nFalse != 0 ? true : false;
+				// ONE is true when exactly one operand is true.
+				bResult = nTrue == 1 ? true : false;
 			}
 
 			// An operator name outside these five always yields false.

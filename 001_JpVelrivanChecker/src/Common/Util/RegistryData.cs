@@ -144,7 +144,7 @@ namespace Jp.Velrivan.Checker.Common.Util
 
                 string wildkey = strKey;
                 // 存在するレジストリパスを再帰的に全てListに格納する
-                Reader.RegistryReader.GetRegKeys(strKey, key, listKey);
+                Reader.RegistryReader.GetRegKeys(strHive, key, listKey);
                 bool agrmatch = false;
                 // Pathのアスタリスクを正規表現に変換する
                 if (listKey.Count > 0)
