@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
+
+// The end-to-end tests start and stop the API stand-in, so the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Jp.Velrivan.Checker.Tests
 {
@@ -46,6 +50,32 @@ namespace Jp.Velrivan.Checker.Tests
                 p.WaitForExit();
                 return p.ExitCode;
             }
+        }
+    }
+
+    /// <summary>
+    /// Starts the API stand-in from 6_Tool for the tests of one class and stops it after them.
+    /// </summary>
+    public sealed class StandIn : IDisposable
+    {
+        private readonly Process process;
+
+        public StandIn()
+        {
+            var info = new ProcessStartInfo("mono", "ApiStandIn.exe ../4_Reference/CONF/sysconfig.xml ../stubs/data")
+            {
+                WorkingDirectory = Checker.Tool,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            process = Process.Start(info);
+            process.StandardOutput.ReadLine();
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
         }
     }
 }
