@@ -910,6 +910,234 @@ namespace Jp.Velrivan.Checker.VersionChecker
 
 
         /// <summary>
+        /// CheckStart の結果から、製品のチェック結果（1：最新、2：最新ではない、3：未インストール）と付加情報を求める
+        /// </summary>
+        /// <param name="item">製品名</param>
+        /// <param name="strVersionDetail">検証詳細結果（"1"の場合はバージョンを表示しない）</param>
+        /// <param name="strCsvDescription">付加情報（求めない場合はnull）</param>
+        /// <returns>チェック結果</returns>
+        public int GetProductCheckResult(string item, string strVersionDetail, out string strCsvDescription)
+        {
+            int nResult = 0;
+            int nItemResult = 0;
+            strCsvDescription = null;
+
+            if (GetProductInstalled(item) == null)
+            {
+                nItemResult = 3;
+                nResult = 3;
+            }
+            else if (GetSelectItemCheckResult(item))
+            {
+                nItemResult = 1;
+                nResult = 1;
+            }
+            else
+            {
+                nItemResult = 2;
+                nResult = 2;
+            }
+
+            String strPolicy = mapVersionPolicy[item];
+
+            if (strPolicy.Equals("1"))
+            {
+                // check same product's result one at a time
+                foreach(String itemInner in GetListProductSameCheck())
+                {
+                    String strValue = GetProductSameCheck(itemInner);
+
+                    if (item.Equals(strValue))
+                    {
+                        bool blResult = GetSelectItemSameCheckResult(itemInner);
+                        if (nResult == 3)
+                        {
+                            if (blResult)
+                            {
+                                nResult = 1;
+                            }
+                            else
+                            {
+                                nResult = 2;
+                            }
+                        }
+                        else if(nResult == 1)
+                        {
+                            if (!blResult)
+                            {
+                                nResult = 2;
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                if (nResult == 3)
+                {
+                    strCsvDescription = "";
+                    // for check unknown
+                    foreach(String itemInner in GetListProductSameCheck())
+                    {
+                        String strValue = GetProductSameCheck(itemInner);
+                        if (item.Equals(strValue))
+                        {
+                            nResult = 2;
+                        }
+                    }
+                }
+            }
+
+            if (nResult != 3)
+            {
+                bool isVersionNumberDisplay = true;
+                if (strVersionDetail.Equals("1"))
+                {
+                    isVersionNumberDisplay = false;
+                }
+
+                String strDisplay = "";
+                if (nItemResult != 3 && !GetV2ModeProduct(item))
+                {
+                    if (nItemResult == 1)
+                    {
+                        strDisplay = confFileReader.GetElementValueByTagName("checkresult", "resultok") + " ";
+                    }
+                    else if (nItemResult == 2)
+                    {
+                        strDisplay = confFileReader.GetElementValueByTagName("checkresult", "resultng") + " ";
+                    }
+
+                    if (isVersionNumberDisplay)
+                    {
+                        String version = GetSelectItemCheckValue(item);
+                        if (!String.IsNullOrEmpty(version))
+                        {
+                            strDisplay = strDisplay + version + " ";
+                        }
+                    }
+
+                    String strDescription = GetSelectItemCheckGlobalVersion(item);
+                    if (strDescription != null)
+                    {
+                        strDisplay += strDescription;
+                    }
+                }
+                if (GetV2ModeProduct(item))
+                {
+                    List<String> strValueList = GetRegValueList(item);
+                    Dictionary<String, int> strResultList = GetRegResultList(item);
+                    for (int i = 0; i < strValueList.Count; i++)
+                    {
+                        String strValue = strValueList[i];
+                        int nResultInner = strResultList[strValue];
+                        if (nResultInner == 1)
+                        {
+                            strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultok") + " ";
+                        }
+                        else if (nResultInner == 2)
+                        {
+                            strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultng") + " ";
+                            if (strPolicy.Equals("1"))
+                            {
+                                // バージョン確認方式がCVEの場合、V2方式は全部OKですか、一つでもNGのみの場合は最終結果NGとする場合
+                                nResult = 2;
+                            }
+                        }
+                        else
+                        {
+                            continue;
+                        }
+                        if (isVersionNumberDisplay)
+                        {
+                            strDisplay = strDisplay + strValue + " ";
+                        }
+                        String strDescription = GetSelectItemCheckGlobalVersion(item);
+                        if (strDescription != null)
+                        {
+                            strDisplay += strDescription;
+                        }
+                        if (i+1 != strValueList.Count) 
+                        {
+                            strDisplay += " ";
+                        }
+                    }
+                }
+
+                foreach(String itemInner in GetListProductSameCheck())
+                {
+                    String strValue = GetProductSameCheck(itemInner);
+                    if (item.Equals(strValue))
+                    {
+                        if (nItemResult != 3)
+                        {
+                            strDisplay += " ";
+                        }
+
+                        if (!GetV2ModeProduct(itemInner))
+                        {
+                            if (GetSelectItemSameCheckResult(itemInner))
+                            {
+                                strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultok") + " ";
+                            }
+                            else
+                            {
+                                strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultng") + " ";
+                            }
+                            if (isVersionNumberDisplay)
+                            {
+                                strDisplay = strDisplay + GetSelectItemSameCheckValue(itemInner) + " ";
+                            }
+                            String strDescription = GetSelectItemSameCheckGlobalVersion(itemInner);
+                            strDisplay += strDescription;
+                        }
+                        else
+                        {
+                            List<String> strValueList = GetSameRegValueList(itemInner);
+                            Dictionary<String, int> strResultList = GetSameRegResultList(itemInner);
+                            for (int i = 0; i < strValueList.Count; i++)
+                            {
+                                String strRegValue = strValueList[i];
+                                int nResultInner = strResultList[strRegValue];
+                                if (nResultInner == 1)
+                                {
+                                    strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultok") + " ";
+                                }
+                                else if (nResultInner == 2)
+                                {
+                                    strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultng") + " ";
+                                    if (strPolicy.Equals("1"))
+                                    {
+                                        // バージョン確認方式がCVEの場合、V2方式は全部OKですか、一つでもNGのみの場合は最終結果NGとする場合
+                                        nResult = 2;
+                                    }
+                                }
+                                else
+                                {
+                                    continue;
+                                }
+                                if (isVersionNumberDisplay)
+                                {
+                                    strDisplay = strDisplay + strRegValue + " ";
+                                }
+                                String strDescription = GetSelectItemSameCheckGlobalVersion(itemInner);
+                                strDisplay += strDescription;
+                                if (i + 1 != strValueList.Count)
+                                {
+                                    strDisplay += " ";
+                                }
+                            }
+                        }
+                    }
+                }
+
+                strCsvDescription = strDisplay;
+            }
+
+            return nResult;
+        }
+
+        /// <summary>
         /// Reads "v2_mode1", "v2_mode2" and onward until a lookup throws. Any exception ends the
         /// list silently, so a configuration read failure looks the same as having no more entries.
         /// Returns null rather than an empty list when nothing was read.
