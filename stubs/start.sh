@@ -1,11 +1,19 @@
 #!/usr/bin/env bash
-# Starts the API stand-in (stubs/ApiStandIn) on the address sysconfig.xml names, then the
-# command-line checker against it with the sample registry (stubs/registry); stops the stand-in after.
-# Usage: stubs/start.sh <checker options...>
+# Starts the API stand-in (stubs/ApiStandIn) on the address sysconfig.xml names, then a checker
+# against it with the sample registry (stubs/registry); stops the stand-in after.
+# Usage: stubs/start.sh <checker options...>       the command-line checker
+#        stubs/start.sh gui <checker options...>   the windowed checker (under xvfb-run without a display)
 set -u
 root=$(cd "$(dirname "$0")/.." && pwd)
+program="VersionCheckerCUI.exe"
+project="001_JpVelrivanChecker/VersionCheckerCUI.csproj"
+if [ "${1:-}" = gui ]; then
+	shift
+	program="VersionChecker.exe"
+	project="002_JpVelrivanChecker/VersionChecker.csproj"
+fi
 dotnet build -nologo -v q "$root/stubs/ApiStandIn/ApiStandIn.csproj" >/dev/null &&
-dotnet build -nologo -v q "$root/001_JpVelrivanChecker/VersionCheckerCUI.csproj" >/dev/null || exit 1
+dotnet build -nologo -v q "$root/$project" >/dev/null || exit 1
 
 cd "$root/6_Tool"
 log=$(mktemp)
@@ -17,4 +25,9 @@ until grep -q listening "$log"; do
 	sleep 0.2
 done
 
-MONO_REGISTRY_PATH="$root/stubs/registry" mono VersionCheckerCUI.exe "$@"
+export MONO_REGISTRY_PATH="$root/stubs/registry"
+if [ "$program" = VersionChecker.exe ] && [ -z "${DISPLAY:-}" ]; then
+	xvfb-run -a mono "$program" "$@"
+else
+	mono "$program" "$@"
+fi

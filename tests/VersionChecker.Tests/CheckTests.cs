@@ -12,11 +12,6 @@ namespace Jp.Velrivan.Checker.Tests
     /// </summary>
     public class CheckTests : IClassFixture<StandIn>
     {
-        static string[] Csv(string file)
-        {
-            return File.ReadAllText(file, Encoding.GetEncoding("Shift_JIS")).Split(new[] { Environment.NewLine }, StringSplitOptions.None);
-        }
-
         [Fact]
         public void CsvGivesEachSampleProductItsMarkAndDetail()
         {
@@ -26,7 +21,7 @@ namespace Jp.Velrivan.Checker.Tests
 
             Assert.Equal(0, rc);
             Assert.Contains("Check done.", output);
-            string[] lines = Csv(file);
+            string[] lines = Checker.Csv(file);
             Assert.Equal("ホスト名,VelriVan Editor,VelriVan Editor付加情報,VelriVan Viewer,VelriVan Viewer付加情報,"
                 + "VelriVan Mailer,VelriVan Mailer付加情報,VelriVan Runtime,VelriVan Runtime付加情報,"
                 + "VelriVan Player,VelriVan Player付加情報,パラメタ", lines[0]);
@@ -78,7 +73,7 @@ namespace Jp.Velrivan.Checker.Tests
             string output;
             Assert.Equal(0, Checker.Run(out output, "platform=windows", "file=" + file, "cpeName=cpe:/a:velrivan:viewer"));
 
-            string[] lines = Csv(file);
+            string[] lines = Checker.Csv(file);
             Assert.Equal("ホスト名,VelriVan Viewer,,パラメタ", lines[0]);
             Assert.StartsWith(Checker.Host + ",×,,", lines[1]);
         }

@@ -27,11 +27,39 @@ namespace Jp.Velrivan.Checker.Tests
             return dir;
         }
 
+        /// <summary>
+        /// Lets this process run the programs' classes as 6_Tool does: settings found from the working
+        /// directory, and a copy of the sample registry.
+        /// </summary>
+        public static void RunHere()
+        {
+            if (Environment.CurrentDirectory == Tool)
+            {
+                return;
+            }
+            Environment.CurrentDirectory = Tool;
+            string sample = Path.Combine(Root, "stubs", "registry");
+            string copy = NewFolder();
+            foreach (string file in Directory.GetFiles(sample, "values.xml", SearchOption.AllDirectories))
+            {
+                string target = copy + file.Substring(sample.Length);
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", copy);
+        }
+
         public static string NewFolder()
         {
             string dir = Path.Combine(Path.GetTempPath(), "vc_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>The lines of a Shift_JIS CSV result file.</summary>
+        public static string[] Csv(string file)
+        {
+            return File.ReadAllText(file, System.Text.Encoding.GetEncoding("Shift_JIS")).Split(new[] { Environment.NewLine }, StringSplitOptions.None);
         }
 
         /// <summary>Runs VersionCheckerCUI.exe and returns its exit code; out gives what it printed.</summary>

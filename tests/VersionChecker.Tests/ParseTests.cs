@@ -19,9 +19,7 @@ namespace Jp.Velrivan.Checker.Tests
 
         static ParseTests()
         {
-            // CONF\errMsg.xml is found from the working directory; the registry is a new one.
-            Environment.CurrentDirectory = Checker.Tool;
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Checker.NewFolder());
+            Checker.RunHere();
             foreach (string key in new[] { @"Int\5", @"Int\12", @"Ver\1.10.0", @"Ver\1.9.5", @"Str\alpha", @"Str\beta" })
             {
                 Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VelrivanTest\" + key).Close();
