@@ -1,5 +1,5 @@
 // API サーバのスタンドイン（stubs/）。本物の API サーバはここでは使えないため、その代わりに
-// 127.0.0.1 で HTTP を受け、stubs/data のサンプル文書からチェックリスト（XCCDF）、OVAL リスト、
+// common/domain のポートで HTTP を受け、stubs/data のサンプル文書からチェックリスト（XCCDF）、OVAL リスト、
 // OVAL 定義、バージョン情報を返す。URL・メソッド名・ポートは sysconfig.xml から読む。
 // 使い方： mono ApiStandIn.exe <sysconfig.xml> <データフォルダ>
 using System;
@@ -25,7 +25,8 @@ namespace Jp.Velrivan.Checker.Stubs
             dataDir = args[1];
 
             HttpListener listener = new HttpListener();
-            listener.Prefixes.Add(Conf("common", "domain").TrimEnd('/') + "/");
+            // どのホスト名で呼ばれても受ける（プロキシ経由ではこのマシンのホスト名で来る）。
+            listener.Prefixes.Add("http://+:" + new Uri(Conf("common", "domain")).Port + "/");
             listener.Start();
             Console.WriteLine("listening on " + Conf("common", "domain"));
 

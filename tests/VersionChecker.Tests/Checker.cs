@@ -16,6 +16,7 @@ namespace Jp.Velrivan.Checker.Tests
         public static readonly string Root = FindRoot();
         public static readonly string Tool = Path.Combine(Root, "6_Tool");
         public static readonly string Host = System.Net.Dns.GetHostName();
+        static bool ranHere;
 
         static string FindRoot()
         {
@@ -33,10 +34,11 @@ namespace Jp.Velrivan.Checker.Tests
         /// </summary>
         public static void RunHere()
         {
-            if (Environment.CurrentDirectory == Tool)
+            if (ranHere)
             {
                 return;
             }
+            ranHere = true;
             Environment.CurrentDirectory = Tool;
             string sample = Path.Combine(Root, "stubs", "registry");
             string copy = NewFolder();
@@ -65,9 +67,15 @@ namespace Jp.Velrivan.Checker.Tests
         /// <summary>Runs VersionCheckerCUI.exe and returns its exit code; out gives what it printed.</summary>
         public static int Run(out string output, params string[] args)
         {
-            var info = new ProcessStartInfo("mono", "VersionCheckerCUI.exe " + string.Join(" ", args))
+            return RunIn(Tool, out output, args);
+        }
+
+        /// <summary>Runs VersionCheckerCUI.exe in the folder, which reads its settings from the folder's ../4_Reference.</summary>
+        public static int RunIn(string folder, out string output, params string[] args)
+        {
+            var info = new ProcessStartInfo("mono", Path.Combine(Tool, "VersionCheckerCUI.exe") + " " + string.Join(" ", args))
             {
-                WorkingDirectory = Tool,
+                WorkingDirectory = folder,
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
             };

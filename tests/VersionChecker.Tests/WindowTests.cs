@@ -24,7 +24,7 @@ namespace Jp.Velrivan.Checker.Tests
         /// Runs GUICheckerMain.start with the arguments; every 100 ms the open forms are handed to
         /// step on the window thread, until the checker window is closed.
         /// </summary>
-        static void RunWindow(string[] args, Action<Form> step)
+        internal static void RunWindow(string[] args, Action<Form> step)
         {
             var thread = new Thread(() =>
             {
@@ -39,20 +39,20 @@ namespace Jp.Velrivan.Checker.Tests
             Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "the window did not close");
         }
 
-        static IEnumerable<T> All<T>(Control parent)
+        internal static IEnumerable<T> All<T>(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => All<T>(c).Concat(c is T ? new[] { (T)(object)c } : new T[0]));
         }
 
         /// <summary>The grid's rows once the check has filled them: product, result, detail.</summary>
-        static List<string[]> Results(Form form)
+        internal static List<string[]> Results(Form form)
         {
             var rows = All<DataGridView>(form).Single().Rows.Cast<DataGridViewRow>()
                 .Select(r => r.Cells.Cast<DataGridViewCell>().Skip(1).Select(c => (string)c.Value ?? "").ToArray()).ToList();
             return rows.All(r => r[1] != "") ? rows : null;
         }
 
-        static void Click(Form form, string text)
+        internal static void Click(Form form, string text)
         {
             Button button = All<Button>(form).Single(b => b.Text == text);
             form.BeginInvoke(new Action(button.PerformClick));

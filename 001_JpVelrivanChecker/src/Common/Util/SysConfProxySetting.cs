@@ -89,9 +89,8 @@ namespace Jp.Velrivan.Checker.Common.Util
                     }
                 }
 
-                // The file is saved back to the path it was loaded from, taken from BaseURI with
-                // the file scheme stripped.
-                xml.doc.Save(xml.doc.BaseURI.Replace("file:///", string.Empty));
+                // The file is saved back to the path it was loaded from, the local path of BaseURI.
+                xml.doc.Save(new Uri(xml.doc.BaseURI).LocalPath);
 
             }catch{
 
