@@ -175,10 +175,9 @@ namespace Jp.Velrivan.Checker.VersionChecker
                 return;
             }
 
-            string strCsvDescription;
             Dictionary<string, string> mapData = new Dictionary<string, string>();
             mapData["1"] = mapProductRuleTitle[item];
-            mapData["2"] = ResultLabel(executeAct.GetProductCheckResult(item, mapVersionDetail[item], out strCsvDescription));
+            mapData["2"] = (string)dataGridViewProduct.CurrentRow.Cells[columnResult.Index].Value;
             mapData["3"] = Label("labels", "verdetailslavel2");
             mapData["4"] = Label("labels", "verdetailslavel3");
             mapData["5"] = Label("labels", "verdetailslavel4");
