@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Jp.Velrivan.Checker.Common.Parse;
 using Jp.Velrivan.Checker.Common.Util;
@@ -20,7 +21,7 @@ namespace Jp.Velrivan.Checker.Tests
         static ParseTests()
         {
             Checker.RunHere();
-            foreach (string key in new[] { @"Int\5", @"Int\12", @"Ver\1.10.0", @"Ver\1.9.5", @"Str\alpha", @"Str\beta" })
+            foreach (string key in new[] { @"Int\5", @"Int\12", @"Ver\1.10.0", @"Ver\1.9.5", @"Str\alpha", @"Str\beta", @"Rc\2.0rc", @"C++ (x64)\1.0" })
             {
                 Registry.LocalMachine.CreateSubKey(@"SOFTWARE\VelrivanTest\" + key).Close();
             }
@@ -41,6 +42,11 @@ namespace Jp.Velrivan.Checker.Tests
         /// <summary>Analyses "d1" of a document whose registry tests t1, t2… look up the given keys.</summary>
         static ParseOval Analyse(string definitions, bool v2, params string[] keys)
         {
+            return AnalyseDocument(Document(definitions, keys), v2);
+        }
+
+        static string Document(string definitions, params string[] keys)
+        {
             var xml = new StringBuilder("<oval_definitions xmlns:status=\"urn:velrivan:status\">\n  <definitions>\n" + definitions + "  </definitions>\n  <tests>\n");
             for (int i = 1; i <= keys.Length; i++)
             {
@@ -52,7 +58,12 @@ namespace Jp.Velrivan.Checker.Tests
                 xml.Append("    <registry_object id=\"o" + i + "\"><hive>HKEY_LOCAL_MACHINE</hive>" + keys[i - 1] + "</registry_object>\n");
             }
             xml.Append("  </objects>\n  <status:Status retCd=\"0\" totalResRet=\"1\" />\n</oval_definitions>");
-            var oval = new ParseOval(xml);
+            return xml.ToString();
+        }
+
+        static ParseOval AnalyseDocument(string document, bool v2)
+        {
+            var oval = new ParseOval(Xml(document));
             oval.CheckError();
             oval.AnalysisOvalData("d1", v2);
             return oval;
@@ -83,6 +94,7 @@ namespace Jp.Velrivan.Checker.Tests
         [InlineData("Str", "string", "case insensitive equals", "BETA", "alpha=2 beta=1")]
         [InlineData("Str", "string", "case insensitive not equal", "BETA", "alpha=1 beta=2")]
         [InlineData("Str", "string", "pattern match", "b*a", "alpha=2 beta=1")]
+        [InlineData("Rc", "version", "greater than", "1.9", "2.0rc=1")]
         public void V2ModeComparesEachVersionFoundByTheTestsDataTypeAndOperation(string folder, string datatype, string operation, string stat, string expected)
         {
             ParseOval oval = Analyse(Definition("d1", "比較 velrivan_v2_mode", "<criteria>" + T + "</criteria>"), true,
@@ -105,6 +117,26 @@ namespace Jp.Velrivan.Checker.Tests
             Assert.Equal(expected ? 2 : 0, oval.GetPCRegResultList().Count);
         }
 
+        [Fact]
+        public void V2ModeTakesTheFirstTestAsTheCollectingOneWithoutIndentation()
+        {
+            string document = Document(Definition("d1", "比較 velrivan_v2_mode", "<criteria>" + T + "</criteria>"),
+                Key("Int\\*", "pattern match", ""), Key("Int\\10", "greater than", "int"));
+            ParseOval oval = AnalyseDocument(Regex.Replace(document, ">\\s+<", "><"), true);
+
+            Assert.Equal("12=1 5=2", string.Join(" ", oval.GetPCRegResultList().OrderBy(r => r.Key, StringComparer.Ordinal).Select(r => r.Key + "=" + r.Value)));
+        }
+
+        [Fact]
+        public void AWildcardKeyMatchesRegexCharactersInItsPathAsThemselves()
+        {
+            // the local variable reads the key through RegistryData, the test through the document
+            string document = Document(Definition("d1", "criteria", "<criteria>" + T + "</criteria>"), Key("C++ (x64)\\*", "pattern match", ""))
+                .Replace("  <objects>", "  <variables><local_variable id=\"v1\" datatype=\"string\"><object_component object_ref=\"o1\" /></local_variable></variables>\n  <objects>");
+
+            Assert.True(AnalyseDocument(document, false).GetDefinitionResult("d1"));
+        }
+
         [Theory]
         [InlineData("<criteria operator=\"AND\">" + T + T + "</criteria>", true)]
         [InlineData("<criteria>" + T + F + "</criteria>", false)]
@@ -114,6 +146,7 @@ namespace Jp.Velrivan.Checker.Tests
         [InlineData("<criteria operator=\"NOT\">" + T + "</criteria>", false)]
         [InlineData("<criteria operator=\"XOR\">" + T + F + "</criteria>", true)]
         [InlineData("<criteria operator=\"XOR\">" + T + T + "</criteria>", false)]
+        [InlineData("<criteria operator=\"XOR\">" + T + "</criteria>", true)]
         [InlineData("<criteria operator=\"ONE\">" + F + T + F + "</criteria>", true)]
         [InlineData("<criteria operator=\"ONE\">" + F + F + "</criteria>", false)]
         [InlineData("<criteria operator=\"ONE\">" + T + T + "</criteria>", false)]
@@ -190,6 +223,34 @@ namespace Jp.Velrivan.Checker.Tests
             var e = Assert.Throws<VelriVanException>(check);
             Assert.Equal(code, e.MessageId);
             Assert.Equal(exitCode, e.ExitCode);
+        }
+
+        static ParseXccdf Xccdf(string selects, params string[] rules)
+        {
+            var xccdf = new ParseXccdf(Xml("<Benchmark id=\"b\" xmlns:jvndef=\"urn:velrivan:jvndef\"><Profile id=\"b\">" + selects + "</Profile><Group>"
+                + string.Concat(rules.Select((r, i) => "<Value id=\"v" + i + "\" type=\"version\" operator=\"equals\"><value selector=\"b\">1.0</value></Value>"
+                    + "<Rule id=\"r" + i + "\"><title>t</title><jvndef:display_units><jvndef:title>" + r.Split(' ')[0] + "</jvndef:title></jvndef:display_units>"
+                    + "<jvndef:display_policy type=\"0\" /><jvndef:display_detail type=\"0\" />"
+                    + "<check><check-export value-id=\"v" + i + "\" /><check-content-ref href=\"/" + r.Split(' ')[1] + "\" name=\"" + r.Split(' ')[1] + "\" /></check></Rule>"))
+                + "</Group></Benchmark>"), null);
+            xccdf.ParseXccdfXML();
+            return xccdf;
+        }
+
+        [Fact]
+        public void RulesSharingAnItemNameKeepTheFirstRulesOvalUrlAndName()
+        {
+            ParseXccdf xccdf = Xccdf("<select idref=\"r0\" selected=\"true\" /><select idref=\"r1\" selected=\"true\" />", "p n0", "p n1");
+
+            Assert.Equal(new[] { "/n0", "n0" }, new[] { xccdf.GetOvalURL("p"), xccdf.GetCheckcontentrefName("p") });
+        }
+
+        [Fact]
+        public void ARuleDeselectedByTheProfileIsLeftOut()
+        {
+            ParseXccdf xccdf = Xccdf("<select idref=\"r0\" selected=\"true\" /><select idref=\"r1\" selected=\"false\" />", "p0 n0", "p1 n1");
+
+            Assert.Equal(new[] { "p0" }, xccdf.GetListProductItemName());
         }
 
         [Fact]

@@ -524,10 +524,10 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 									}
 									this.mapTestId[id] = testId;
 									bool testCheckFlag = false;
-									// For child positions after 1 in V2 mode, the test passes if
+									// For tests after the first in V2 mode, the test passes if
 									// any collected value compared equal (result 1). Otherwise it
 									// passes when any key matched at all.
-									if(j > 1 && bV2ModeAnalysis){
+									if(testNode != testNode.ParentNode.SelectSingleNode("*") && bV2ModeAnalysis){
 										foreach (string tempVersion in listRegValue_result.Keys) {
 											if(1 == listRegValue_result[tempVersion]){
 												testCheckFlag = true;
@@ -973,9 +973,9 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				// true and 0 false gives false, and 1 true and 1 false gives true.
 				bResult = nTrue == 0 || nFalse != 0 ? true : false;
 			} else if (strOperate.Equals("XOR")) {
-				// XOR gives true exactly when the true and false counts are equal. For example, 1
-				// true and 1 false gives true, and 2 true and 1 false gives false.
-				bResult = nTrue == nFalse ? true : false;
+				// XOR gives true exactly when the true count is odd. For example, 1 true gives
+				// true, and 2 true and 1 false gives false.
+				bResult = nTrue % 2 == 1 ? true : false;
 			} else if (strOperate.Equals("ONE")) {
 				// ONE is true when exactly one operand is true.
 				bResult = nTrue == 1 ? true : false;
@@ -1101,12 +1101,10 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 					}
 				}
 				// An empty recommended version yields an empty list, which is padded with zeros to
-				// the PC value's length.
-				if (!"".Equals(strStatValue)) {
-					// The final run is parsed with int.Parse. A version ending in a non-digit
-					// leaves an empty substring here and throws FormatException, which surfaces as
-					// VC040012.
-					listStatValue.Add(int.Parse(strStatValue.Substring(nPcNum)));
+				// the PC value's length. A version ending in a non-digit leaves an empty final
+				// run, which is skipped like the others.
+				if (int.TryParse(strStatValue.Substring(nPcNum), out nTmp)) {
+					listStatValue.Add(nTmp);
 				}
 
 				//PCから取得したバージョン情報の数字情報をリストに格納
@@ -1123,8 +1121,8 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 						nTestNum = nTestNum + 1;
 					}
 				}
-				if (!"".Equals(strPCValue)) {
-					listPCValue.Add(int.Parse(strPCValue.Substring(nPcNum)));
+				if (int.TryParse(strPCValue.Substring(nPcNum), out nTmp)) {
+					listPCValue.Add(nTmp);
 				}
 
 				int nStatSize = listStatValue.Count;
@@ -1247,18 +1245,18 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				if(objectData.mapFile.ContainsKey(objectsId)){
 					FileData fileData = objectData.mapFile[objectsId];
 					if(!string.IsNullOrEmpty(fileData.strVar_ref)){
-						string strValue = GetVariablesData(variableData);
+						string strValue = GetVariablesData(variableData, fileData.strVar_ref);
 						if(!string.IsNullOrEmpty(strValue)){
 							fileData.strPath = strValue;
 						}
 						if(string.IsNullOrEmpty(fileData.strDataType)){
-							strValue = GetVariablesDatatypeData(variableData);
+							strValue = GetVariablesDatatypeData(variableData, fileData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								fileData.strDataType = strValue;
 							}
 						}
 						if(string.IsNullOrEmpty(fileData.strOperation)){
-							strValue = GetVariablesOperationData(variableData);
+							strValue = GetVariablesOperationData(variableData, fileData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								fileData.strOperation = strValue;
 							}
@@ -1269,18 +1267,18 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				if(objData.mapReg.ContainsKey(objectsId)){
 					RegistryData regData = objectData.mapReg[objectsId];
 					if(!string.IsNullOrEmpty(regData.strVar_ref)){
-						string strValue = GetVariablesData(variableData);
+						string strValue = GetVariablesData(variableData, regData.strVar_ref);
 						if(!string.IsNullOrEmpty(strValue)){
 							regData.strKey = strValue;
 						}
 						if(string.IsNullOrEmpty(regData.strDataType)){
-							strValue = GetVariablesDatatypeData(variableData);
+							strValue = GetVariablesDatatypeData(variableData, regData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								regData.strDataType = strValue;
 							}
 						}
 						if(string.IsNullOrEmpty(regData.strOperation)){
-							strValue = GetVariablesOperationData(variableData);
+							strValue = GetVariablesOperationData(variableData, regData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								regData.strOperation = strValue;
 							}
@@ -1305,18 +1303,18 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 					FileData fileData = statData.mapFile[stateId];
 
 					if(!string.IsNullOrEmpty(fileData.strVar_ref)){
-						string strValue = GetVariablesData(variableData);
+						string strValue = GetVariablesData(variableData, fileData.strVar_ref);
 						if(!string.IsNullOrEmpty(strValue)){
 							fileData.strPath = strValue;
 						}
 						if(string.IsNullOrEmpty(fileData.strDataType)){
-							strValue = GetVariablesDatatypeData(variableData);
+							strValue = GetVariablesDatatypeData(variableData, fileData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								fileData.strDataType = strValue;
 							}
 						}
 						if(string.IsNullOrEmpty(fileData.strOperation)){
-							strValue = GetVariablesOperationData(variableData);
+							strValue = GetVariablesOperationData(variableData, fileData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								fileData.strOperation = strValue;
 							}
@@ -1326,18 +1324,18 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				if(statData.mapReg.ContainsKey(stateId)){
 					RegistryData regData = statData.mapReg[stateId];
 					if(!string.IsNullOrEmpty(regData.strVar_ref)){
-						string strValue = GetVariablesData(variableData);
+						string strValue = GetVariablesData(variableData, regData.strVar_ref);
 						if(!string.IsNullOrEmpty(strValue)){
 							regData.strKey = strValue;
 						}
 						if(string.IsNullOrEmpty(regData.strDataType)){
-							strValue = GetVariablesDatatypeData(variableData);
+							strValue = GetVariablesDatatypeData(variableData, regData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								regData.strDataType = strValue;
 							}
 						}
 						if(string.IsNullOrEmpty(regData.strOperation)){
-							strValue = GetVariablesOperationData(variableData);
+							strValue = GetVariablesOperationData(variableData, regData.strVar_ref);
 							if(!string.IsNullOrEmpty(strValue)){
 								regData.strOperation = strValue;
 							}
@@ -1353,11 +1351,11 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// </summary>
 		/// <param name="variableData">変数XMLから取得した情報</param>
 		/// <returns>取得した変数情報</returns>
-		private string GetVariablesData(VariablesData variableData){
+		private string GetVariablesData(VariablesData variableData, string strVarRef){
 			String strValue = null;
-			// The last variable in document order wins. Within one id, an external value overrides
+			// Only the variable that var_ref names is read. Within it, an external value overrides
 			// a constant value, which overrides a local value.
-			foreach(string strVariablesId in variableData.listVariablesId){
+			foreach(string strVariablesId in variableData.listVariablesId.FindAll(id => id.Equals(strVarRef))){
 				if(variableData.mapLocalVar.ContainsKey(strVariablesId)){
 					strValue = variableData.mapLocalVar[strVariablesId].strLiteralcomponent;
 				}
@@ -1382,12 +1380,11 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// </summary>
 		/// <param name="variableData">変数XMLから取得した情報</param>
 		/// <returns>取得した変数情報のデータタイプ</returns>
-		private string GetVariablesDatatypeData(VariablesData variableData){
+		private string GetVariablesDatatypeData(VariablesData variableData, string strVarRef){
 			string strDatatype = null;
-			foreach(string strVariablesId in variableData.listVariablesId){
+			foreach(string strVariablesId in variableData.listVariablesId.FindAll(id => id.Equals(strVarRef))){
 				// For the data type, an external variable is checked before a constant and a
-				// constant before a local. Across ids the last one still wins, even when its value
-				// is null.
+				// constant before a local.
 				if(variableData.mapExternalVar.ContainsKey(strVariablesId)){
 					strDatatype = variableData.mapExternalVar[strVariablesId].strDatatype;
 				}else if(variableData.mapConstantVar.ContainsKey(strVariablesId)){
@@ -1404,9 +1401,9 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// </summary>
 		/// <param name="variableData">変数XMLから取得した情報</param>
 		/// <returns>取得した変数情報命のオペレーション</returns>
-		private  string GetVariablesOperationData(VariablesData variableData){
+		private  string GetVariablesOperationData(VariablesData variableData, string strVarRef){
 			string strOperation = null;
-			foreach(string strVariablesId in variableData.listVariablesId){
+			foreach(string strVariablesId in variableData.listVariablesId.FindAll(id => id.Equals(strVarRef))){
 				if(variableData.mapExternalVar.ContainsKey(strVariablesId)){
 					strOperation = variableData.mapExternalVar[strVariablesId].strOperation;
 				}else if(variableData.mapConstantVar.ContainsKey(strVariablesId)){
@@ -1757,10 +1754,10 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 						}
 					}
 				}
-				// Outside V2 mode, and for the test at child position 1, matching subkeys are
+				// Outside V2 mode, and for the first test element, matching subkeys are
 				// collected. In V2 mode any later test compares the collected values instead, so
 				// the collecting test must come first among the test children.
-				if(index == 1 || !bV2Mode) {
+				if(regOB == regOB.ParentNode.SelectSingleNode("*") || !bV2Mode) {
 					this.mapRecommendValue[strTestId] = key;
 					
 					string[] wildKeys = key.Split('^');
@@ -1785,11 +1782,10 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 					RegistryReader.GetRegKeys(hive, wildKey, keys);
 					if (keys != null && keys.Count > 0) {
 						string converter = key;
-						// Backslashes are doubled before '*' becomes ".*" so that registry
-						// separators match literally in the regex and are not read as escapes. The
-						// dot itself stays a regex wildcard.
-						converter = converter.Replace("\\", "\\\\");
-						converter = converter.Replace("*", ".*");
+						// The key is escaped before '*' becomes ".*" so that registry separators
+						// and other characters match literally in the regex; '^' stays an anchor.
+						converter = System.Text.RegularExpressions.Regex.Escape(converter).Replace("\\^", "^");
+						converter = converter.Replace("\\*", ".*");
 						for (int i = 0; i < keys.Count; i++) {
 							if (operation.Equals("pattern match")) {
 								if (new System.Text.RegularExpressions.Regex(converter).Match(keys[i]).Success){

@@ -545,8 +545,12 @@ namespace Jp.Velrivan.Checker.Common.Parse
                                 if (selectNodeList.Item(j).NodeType == System.Xml.XmlNodeType.Element)
                                 {
                                     // Duplicate idrefs are kept; Contains does not care about
-                                    // them.
-                                    selectIdRefList.Add(((System.Xml.XmlElement)selectNodeList.Item(j)).GetAttribute("idref"));
+                                    // them. A select with selected="false" deselects its rule.
+                                    string selected = ((System.Xml.XmlElement)selectNodeList.Item(j)).GetAttribute("selected");
+                                    if (!selected.Equals("false") && !selected.Equals("0"))
+                                    {
+                                        selectIdRefList.Add(((System.Xml.XmlElement)selectNodeList.Item(j)).GetAttribute("idref"));
+                                    }
                                 }
                                 else
                                 {
@@ -778,8 +782,7 @@ namespace Jp.Velrivan.Checker.Common.Parse
         
         /// <summary>
         /// Requires check and check-content-ref elements, otherwise it throws VC030021. The href
-        /// kept is the first one seen for each name, while the name attribute is overwritten each
-        /// time.
+        /// and the name kept are those of the first rule seen for each item name.
         /// </summary>
         private void SetMapOvalURL(XmlNodeList ruleNodeList, int itemPos, String chkItemName)
         {
@@ -793,8 +796,8 @@ namespace Jp.Velrivan.Checker.Common.Parse
                     if (!mapOvalURL.ContainsKey(chkItemName))
                     {
                         mapOvalURL[chkItemName] = ((System.Xml.XmlElement)checkNodeList.Item(0)).GetAttribute("href");
+                        mapCheckcontentrefName[chkItemName] = ((System.Xml.XmlElement)checkNodeList.Item(0)).GetAttribute("name");
                     }
-                    mapCheckcontentrefName[chkItemName] = ((System.Xml.XmlElement)checkNodeList.Item(0)).GetAttribute("name");
                 }
                 else
                 {

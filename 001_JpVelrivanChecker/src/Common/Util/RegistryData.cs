@@ -149,10 +149,10 @@ namespace Jp.Velrivan.Checker.Common.Util
                 // Pathのアスタリスクを正規表現に変換する
                 if (listKey.Count > 0)
                 {
-                    // Backslashes are doubled for the regex, and each asterisk becomes ".*". Other
-                    // regex metacharacters in the key are not escaped.
-                    wildkey = wildkey.Replace("\\", "\\\\");
-                    wildkey = wildkey.Replace("*", ".*");
+                    // The key is escaped for the regex; then each asterisk becomes ".*", and '^'
+                    // stays an anchor.
+                    wildkey = System.Text.RegularExpressions.Regex.Escape(wildkey).Replace("\\^", "^");
+                    wildkey = wildkey.Replace("\\*", ".*");
                     // 存在するレジストリパスと正規表現で照合
                     for (int i = 0; i < listKey.Count; i++)
                     {
