@@ -90,13 +90,18 @@ namespace Jp.Velrivan.Checker.Tests
             Assert.Contains("rc=10 プロキシ認証がキャンセルされました。(VC010020)", output);
         }
 
-        [Fact]
-        public void UpdateProxySettingSavesToTheFileItReadAndKeepsTheRest()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void UpdateProxySettingSavesIntoTheProxyElementOfTheFileItReadAndKeepsTheRest(bool hasProxy)
         {
-            string folder = Tree();
+            string folder = hasProxy ? Tree("url", "http://127.0.0.1:1") : Tree();
             string file = Path.Combine(folder, "..", "4_Reference", "CONF", "sysconfig.xml");
             var before = new XmlDocument();
             before.Load(file);
+            // a url outside proxy, ahead of it, is not the proxy's
+            before.SelectSingleNode("/sysconfig/common").AppendChild(before.CreateElement("url")).InnerText = "http://other";
+            before.Save(file);
             InFolder(folder, () =>
             {
                 new SysConfProxySetting(new SysConfXMLReader("CONF\\sysconfig.xml")).UpdateProxySetting(ProxyUrl, "velrivan", "proxypass");
@@ -109,7 +114,10 @@ namespace Jp.Velrivan.Checker.Tests
             var after = new XmlDocument();
             after.Load(file);
             Assert.NotEqual("proxypass", after.SelectSingleNode("/sysconfig/proxy/password").InnerText);
-            after.DocumentElement.RemoveChild(after.SelectSingleNode("/sysconfig/proxy"));
+            foreach (XmlDocument doc in hasProxy ? new[] { before, after } : new[] { after })
+            {
+                doc.DocumentElement.RemoveChild(doc.SelectSingleNode("/sysconfig/proxy"));
+            }
             Assert.Equal(before.OuterXml, after.OuterXml);
         }
 

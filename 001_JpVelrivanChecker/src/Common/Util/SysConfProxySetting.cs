@@ -25,8 +25,8 @@ namespace Jp.Velrivan.Checker.Common.Util
         {
             try
             {
-                // Lookups are by tag name across the whole file, so a url, username or password
-                // element anywhere counts, not only one under proxy.
+                // The url, username and password elements are looked up under the first proxy
+                // element only.
                 XmlNodeList proxyList = xml.doc.GetElementsByTagName("proxy");
 
                 // proxy要素が設定ファイルに記述されていない場合
@@ -51,9 +51,9 @@ namespace Jp.Velrivan.Checker.Common.Util
                 }
                 else
                 {
-                    XmlNodeList urlElement = xml.doc.GetElementsByTagName("url");
-                    XmlNodeList usernameElement = xml.doc.GetElementsByTagName("username");
-                    XmlNodeList passwordElement = xml.doc.GetElementsByTagName("password");
+                    XmlNodeList urlElement = proxyList[0].SelectNodes("url");
+                    XmlNodeList usernameElement = proxyList[0].SelectNodes("username");
+                    XmlNodeList passwordElement = proxyList[0].SelectNodes("password");
 
                     if (urlElement.Count > 0)
                     {
@@ -109,10 +109,10 @@ namespace Jp.Velrivan.Checker.Common.Util
             {
                 string url = string.Empty;
 
-                XmlNodeList urlNodeList = xml.doc.GetElementsByTagName("url");
+                XmlNodeList urlNodeList = xml.doc.SelectNodes("//proxy/url");
 
-                // A value is returned only when the first url element in the file sits under
-                // proxy; otherwise the result is empty.
+                // A value is returned only when a url element sits under proxy; otherwise the
+                // result is empty.
                 if (urlNodeList.Count > 0 && urlNodeList.Item(0).ParentNode.Name.Equals("proxy"))
                 {
                     url = urlNodeList.Item(0).InnerText;
@@ -137,7 +137,7 @@ namespace Jp.Velrivan.Checker.Common.Util
             {
                 string userName = string.Empty;
 
-                XmlNodeList usernameNodeList = xml.doc.GetElementsByTagName("username");
+                XmlNodeList usernameNodeList = xml.doc.SelectNodes("//proxy/username");
 
                 if (usernameNodeList.Count > 0 && usernameNodeList.Item(0).ParentNode.Name.Equals("proxy"))
                 {
@@ -165,7 +165,7 @@ namespace Jp.Velrivan.Checker.Common.Util
             {
                 string passwordStr = string.Empty;
 
-                XmlNodeList passwordNodeList = xml.doc.GetElementsByTagName("password");
+                XmlNodeList passwordNodeList = xml.doc.SelectNodes("//proxy/password");
 
                 if (passwordNodeList.Count > 0 && passwordNodeList.Item(0).ParentNode.Name.Equals("proxy"))
                 {
