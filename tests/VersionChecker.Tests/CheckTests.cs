@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Jp.Velrivan.Checker.VersionChecker;
 using Xunit;
 
 namespace Jp.Velrivan.Checker.Tests
@@ -87,6 +89,39 @@ namespace Jp.Velrivan.Checker.Tests
             string line = "rc=11 指定されたベンチマークはありません。(E0002)";
             Assert.Contains(line, output);
             Assert.Contains(line, File.ReadAllText(Path.Combine(dir, "log", Checker.Host + "_velrivan.log")));
+        }
+    }
+
+    /// <summary>
+    /// The result files on their own.
+    /// </summary>
+    public class OutputTests
+    {
+        static OutputTests()
+        {
+            Checker.RunHere();
+        }
+
+        [Fact]
+        public void XmlReportEscapesTheItemNameAndTheDetail()
+        {
+            string file = Path.Combine(Checker.NewFolder(), "r.xml");
+            var output = new OutputResultFile();
+            output.SetFile(file);
+            output.SetFileType("xml");
+            output.SetProductDetail("yes");
+            output.SetProductList(new List<string> { "A & B" });
+            output.SetProductValueId("A & B", "v");
+            output.SetProductRuleId("A & B", "r");
+            output.SetProductRecommendValue("A & B", "1.0");
+            output.SetItemCheckResult("A & B", 1);
+            output.SetProductCheckDescription("A & B", "[OK] <1.0>");
+            output.CreateResultFile();
+
+            var doc = new XmlDocument();
+            doc.Load(file);
+            Assert.Equal(new[] { "A & B", "[OK] <1.0>" },
+                new[] { doc.GetElementsByTagName("cdf:ident")[0].InnerText, doc.GetElementsByTagName("cdf:message")[0].InnerText });
         }
     }
 

@@ -321,7 +321,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
 						xmlStr.Append("  ");
 						xmlStr.Append("<cdf:ident ");
 						xmlStr.Append("system=\"https://jvndb.jvn.jp/apis/velrivan/\">");
-						xmlStr.Append(item);
+						xmlStr.Append(System.Security.SecurityElement.Escape(item));
 						xmlStr.Append("</cdf:ident>");
 						xmlStr.Append(Environment.NewLine);
 
@@ -336,7 +336,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
 						xmlStr.Append("<cdf:message severity=\"info\">");
 						if (checkDescription != null && strDetailinfoOption.Equals("yes", StringComparison.OrdinalIgnoreCase))
 						{
-							xmlStr.Append(checkDescription);
+							xmlStr.Append(System.Security.SecurityElement.Escape(checkDescription));
 						}
 						xmlStr.Append("</cdf:message>");
 
@@ -444,7 +444,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
   							String productDetail = mapItemProductcheckDescription[item];
   							if (productDetail != null)
   							{
-  								strHostResult.Append(productDetail);
+  								strHostResult.Append(CsvValue(productDetail));
   							}
   							strHostResult.Append(",");
    						}
@@ -455,7 +455,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
 						}
    					}
       				strHost.Append("パラメタ");
-      				strHostResult.Append(strCommandLine);
+      				strHostResult.Append(CsvValue(strCommandLine.TrimEnd('\r', '\n')) + Environment.NewLine);
       				
 	      			using (StreamWriter outFile = new StreamWriter(strFileOption, false, Encoding.GetEncoding("shift_jis")))
 					{
@@ -471,6 +471,18 @@ namespace Jp.Velrivan.Checker.VersionChecker
 				String errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC010033");
 				throw new VelriVanException("VC010033", errmsg);
 			}
+		}
+
+		/// <summary>
+		/// カンマ、引用符、改行を含む値を引用符で囲む
+		/// </summary>
+		private static string CsvValue(string strValue)
+		{
+			if (strValue.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) == -1)
+			{
+				return strValue;
+			}
+			return "\"" + strValue.Replace("\"", "\"\"") + "\"";
 		}
 	}
 }
