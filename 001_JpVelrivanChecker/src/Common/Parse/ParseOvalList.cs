@@ -44,13 +44,12 @@ namespace Jp.Velrivan.Checker.Common.Parse
             // into VC040010, so callers never receive a partial list.
             List<string> ovalListXML = new List<string>();
 
-            // Every exception here, including a failure to read the error message file, is
-            // reported with the same code VC040010.
+            // 設定値取得クラスのインスタンス
+            xmlReaderErr = new ErrConfXMLReader("CONF\\errMsg.xml");
+
+            // Every exception here is reported with the same code VC040010.
             try
             {
-                // 設定値取得クラスのインスタンス
-                xmlReaderErr = new ErrConfXMLReader("CONF\\errMsg.xml");
-
                 // Vendor情報リストクラスのインスタンス
                 OvalListXMLReader ovalVendorInfo = new OvalListXMLReader(xmlResponse);
                 // Vendor情報リスト構造体取得

@@ -19,7 +19,10 @@ namespace Jp.Velrivan.Checker.Common.Reader
             uint checkSum = 0;
 
             // ファイルのハッシュ値取得(Win32API)
-            HashFileReader.MapFileAndCheckSum(fileName, ref headerSum, ref checkSum);
+            if (HashFileReader.MapFileAndCheckSum(fileName, ref headerSum, ref checkSum) != 0)
+            {
+                return null;
+            }
 
             return checkSum.ToString();
         }

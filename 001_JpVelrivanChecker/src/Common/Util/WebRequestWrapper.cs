@@ -97,6 +97,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                             {
                                 //入力された認証情報を設定
                                 WebRequest.DefaultWebProxy.Credentials = new NetworkCredential(dialog.Username, dialog.Password);
+                                dialog.Dispose();
 
                                 //再度アクセス
                                 myRequest = WebRequest.Create(myRequest.RequestUri.AbsoluteUri);
@@ -108,6 +109,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                             }
                             else
                             {
+                                dialog.Dispose();
                                 throw se;
                             }
 
