@@ -6,11 +6,11 @@
 set -u
 root=$(cd "$(dirname "$0")/.." && pwd)
 program="VersionCheckerCUI.exe"
-project="001_JpVelrivanChecker/VersionCheckerCUI.csproj"
+project="VersionCheckerCUI/VersionCheckerCUI.csproj"
 if [ "${1:-}" = gui ]; then
 	shift
 	program="VersionChecker.exe"
-	project="002_JpVelrivanChecker/VersionChecker.csproj"
+	project="VersionChecker/VersionChecker.csproj"
 fi
 dotnet build -nologo -v q "$root/stubs/ApiStandIn/ApiStandIn.csproj" >/dev/null &&
 dotnet build -nologo -v q "$root/$project" >/dev/null || exit 1
