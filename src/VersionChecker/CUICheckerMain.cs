@@ -110,8 +110,8 @@ namespace Jp.Velrivan.Checker.VersionChecker
 				throw new VelriVanException("VC010030", errmsg, (int)ExitCodeValue.EXIT_CODE_OPTION);
 			}
 			
-			String path = strFileOption.Substring(strFileOption.Length - 1, 1);
-			if (Path.DirectorySeparatorChar.ToString().Equals(path) && !Directory.Exists(strFileOption))
+			String lastChar = strFileOption.Substring(strFileOption.Length - 1, 1);
+			if (Path.DirectorySeparatorChar.ToString().Equals(lastChar) && !Directory.Exists(strFileOption))
 			{
 				String errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC010030");
 				throw new VelriVanException("VC010030", errmsg, (int)ExitCodeValue.EXIT_CODE_OPTION);

@@ -44,13 +44,13 @@ namespace Jp.Velrivan.Checker.VersionChecker
         private Dictionary<String, Boolean> mapSelectItemCheckResult = new Dictionary<string, Boolean>();
         private Dictionary<String, String> mapSelectItemRecommendValue = new Dictionary<string, string>();
         private Dictionary<String, String> mapSelectItemCheckValue = new Dictionary<String, String>();
-        private Dictionary<String, String> mapSelectItemCheckGlobalVersion = new Dictionary<String, String>();
+        private Dictionary<String, String> mapSelectItemCheckTitle = new Dictionary<String, String>();
         // 選択アイテムのチェック製品判定結果マップ（キー：アイテムId）
         private Dictionary<String, String> mapSelectItemCheckUrl = new Dictionary<string, string>();
 
         // 選択アイテムのチェック結果マップ（キー：アイテムId）
         private Dictionary<String, Boolean> mapSelectItemSameCheckResult = new Dictionary<string, Boolean>();
-        private Dictionary<String, String> mapSelectItemSameCheckGlobalVersion = new Dictionary<String, String>();
+        private Dictionary<String, String> mapSelectItemSameCheckTitle = new Dictionary<String, String>();
         private Dictionary<String, String> mapSelectItemSameCheckValue = new Dictionary<String, String>();
 
 
@@ -163,13 +163,13 @@ namespace Jp.Velrivan.Checker.VersionChecker
             }
             return mapSelectItemRecommendValue[strItem];
         }
-        public string GetSelectItemCheckGlobalVersion(string strItem)
+        public string GetSelectItemCheckTitle(string strItem)
         {
-            if (!mapSelectItemCheckGlobalVersion.ContainsKey(strItem))
+            if (!mapSelectItemCheckTitle.ContainsKey(strItem))
             {
                 return null;
             }
-            return mapSelectItemCheckGlobalVersion[strItem];
+            return mapSelectItemCheckTitle[strItem];
         }
         public string GetSelectItemCheckUrl(string strItem)
         {
@@ -215,13 +215,13 @@ namespace Jp.Velrivan.Checker.VersionChecker
             }
             return mapSelectItemSameCheckValue[strItem];
         }
-        public string GetSelectItemSameCheckGlobalVersion(string strItem)
+        public string GetSelectItemSameCheckTitle(string strItem)
         {
-            if (!mapSelectItemSameCheckGlobalVersion.ContainsKey(strItem))
+            if (!mapSelectItemSameCheckTitle.ContainsKey(strItem))
             {
                 return null;
             }
-            return mapSelectItemSameCheckGlobalVersion[strItem];
+            return mapSelectItemSameCheckTitle[strItem];
         }
 
         ///<summary>
@@ -324,16 +324,16 @@ namespace Jp.Velrivan.Checker.VersionChecker
                     string strTmpCpe = objParseOval.GetJvnmetaRefid(strLocalVersionCpe);
                     if (strTmpCpe == null)
                     {
-                        string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                        string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                        
-                        throw new VelriVanException("VC030006", erremssage);
+                        throw new VelriVanException("VC030006", errmsg);
                     }
                     string strCpe = GetProductStringInCpe(strTmpCpe);
                     if (strCpe == null)
                     {
-                        string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                        string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                         
-                        throw new VelriVanException("VC030006", erremssage);
+                        throw new VelriVanException("VC030006", errmsg);
                     }
                     // V2 mode turns on when any configured string occurs anywhere in the CPE. This
                     // is a substring test, not an equality test.
@@ -355,9 +355,9 @@ namespace Jp.Velrivan.Checker.VersionChecker
                     string sNewVersion = GetNewVersionInCpe(strTmpCpe);
                     if (sNewVersion == null)
                     {
-                        string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                        string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                         
-                        throw new VelriVanException("VC030006", erremssage);
+                        throw new VelriVanException("VC030006", errmsg);
                     }
 
                     //OvalデータをParseOvalクラスに渡す
@@ -387,9 +387,9 @@ namespace Jp.Velrivan.Checker.VersionChecker
                     // and throw.
                     if(listPlatform.Count == 0)
                     {
-                        string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                        string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
 
-                        throw new VelriVanException("VC030006", erremssage);
+                        throw new VelriVanException("VC030006", errmsg);
                     }
 
                     string strLocalRecommendValue = objParseOval.GetPCRecommendValue(strLocalVersionCpe);
@@ -440,9 +440,9 @@ namespace Jp.Velrivan.Checker.VersionChecker
 
                         if (strEdition == null)
                         {
-                            string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                            string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                             
-                            throw new VelriVanException("VC030006", erremssage);
+                            throw new VelriVanException("VC030006", errmsg);
                         }
 
                         // Mapping on the second pass: an edition holding "x64" becomes "x32-wow64"
@@ -550,8 +550,8 @@ namespace Jp.Velrivan.Checker.VersionChecker
                             string strSameCpe = objParseOval.GetJvnmetaRefid(strOvalNumber);
                             if (strSameCpe == null)
                             {
-                                string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
-                                throw new VelriVanException("VC030006", erremssage);
+                                string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                                throw new VelriVanException("VC030006", errmsg);
                             }
                             // bV2FlagSame is not reset per id. Once any related CPE turns it on,
                             // it stays on unless a later definition's GetV2ModeResult turns it
@@ -737,20 +737,20 @@ namespace Jp.Velrivan.Checker.VersionChecker
                         string strTmpIdCpe = objParseOval.GetJvnmetaRefid(strOvalNumber);
                         if (strTmpIdCpe == null)
                         {
-                            string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                            string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                             
-                            throw new VelriVanException("VC030006", erremssage);
+                            throw new VelriVanException("VC030006", errmsg);
                         }
-                        string sNewVersionNumasALL = GetNewVersionInCpe(strTmpIdCpe);
-                        if (sNewVersionNumasALL == null)
+                        string sNewVersionOval = GetNewVersionInCpe(strTmpIdCpe);
+                        if (sNewVersionOval == null)
                         {
-                            string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                            string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                             
-                            throw new VelriVanException("VC030006", erremssage);
+                            throw new VelriVanException("VC030006", errmsg);
                         }
 
                         //比較元製品と比較先製品の比較
-                        if (sNewVersion.Equals(sNewVersionNumasALL))
+                        if (sNewVersion.Equals(sNewVersionOval))
                         {
                             nExitCode = 10;
                             // Evaluated with the selected product's V2 setting, not the related
@@ -769,19 +769,19 @@ namespace Jp.Velrivan.Checker.VersionChecker
                             string strTitle = objParseOval.GetJvnmetaTitle(strOvalNumber);
                             if (strTitle == null)
                             {
-                                string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                                string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                                 
-                                throw new VelriVanException("VC030006", erremssage);
+                                throw new VelriVanException("VC030006", errmsg);
                             }
-                            mapSelectItemCheckGlobalVersion[strItemNumber] = strTitle;
+                            mapSelectItemCheckTitle[strItemNumber] = strTitle;
 
                             //脆弱性詳細取得
                             string strUrl = objParseOval.GetJvnmetaRefurl(strOvalNumber);
                             if (strUrl == null)
                             {
-                                string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                                string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
                                 
-                                throw new VelriVanException("VC030006", erremssage);
+                                throw new VelriVanException("VC030006", errmsg);
                             }
                             mapSelectItemCheckUrl[strItemNumber] = strUrl;
 
@@ -833,20 +833,20 @@ namespace Jp.Velrivan.Checker.VersionChecker
                         string strTmpIdCpe = objParseOval.GetJvnmetaRefid(strOvalNumber);
                         if (strTmpIdCpe == null)
                         {
-                            string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
-                            throw new VelriVanException("VC030006", erremssage);
+                            string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                            throw new VelriVanException("VC030006", errmsg);
                         }
-                        string sNewVersionNumasALL = GetNewVersionInCpe(strTmpIdCpe);
-                        if (sNewVersionNumasALL == null)
+                        string sNewVersionOval = GetNewVersionInCpe(strTmpIdCpe);
+                        if (sNewVersionOval == null)
                         {
-                            string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
-                            throw new VelriVanException("VC030006", erremssage);
+                            string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                            throw new VelriVanException("VC030006", errmsg);
                         }
 
                         //比較元製品と比較先製品の比較
-                        if (!sNewVersion.Equals(sNewVersionNumasALL))
+                        if (!sNewVersion.Equals(sNewVersionOval))
                         {
-                            Boolean b = false;
+                            Boolean bSameCpe = false;
                             foreach (string sOvalId in listDefOvalId)
                             {
                                 // mapCpeTitle holds an entry for every id in listDefOvalId, since
@@ -855,12 +855,12 @@ namespace Jp.Velrivan.Checker.VersionChecker
 
                                 if (strTmpIdCpe.Equals(strTitleOval))
                                 {
-                                    b = true;
+                                    bSameCpe = true;
                                     break;
                                 }
                             }
 
-                            if (b)
+                            if (bSameCpe)
                             {
                                 listProductSameCheck.Add(strOvalNumber);
                                 mapProductSameCheck[strOvalNumber] = strItemNumber;
@@ -874,10 +874,10 @@ namespace Jp.Velrivan.Checker.VersionChecker
                                 string strTitle = objParseOval.GetJvnmetaTitle(strOvalNumber);
                                 if (strTitle == null)
                                 {
-                                    string erremssage = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
-                                    throw new VelriVanException("VC030006", erremssage);
+                                    string errmsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC030006");
+                                    throw new VelriVanException("VC030006", errmsg);
                                 }
-                                mapSelectItemSameCheckGlobalVersion[strOvalNumber] = strTitle;
+                                mapSelectItemSameCheckTitle[strOvalNumber] = strTitle;
 
                                 mapV2Mode[strOvalNumber] = bV2FlagSame;
 
@@ -1017,7 +1017,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                         }
                     }
 
-                    String strDescription = GetSelectItemCheckGlobalVersion(item);
+                    String strDescription = GetSelectItemCheckTitle(item);
                     if (strDescription != null)
                     {
                         strDisplay += strDescription;
@@ -1025,12 +1025,12 @@ namespace Jp.Velrivan.Checker.VersionChecker
                 }
                 if (GetV2ModeProduct(item))
                 {
-                    List<String> strValueList = GetRegValueList(item);
-                    Dictionary<String, int> strResultList = GetRegResultList(item);
-                    for (int i = 0; i < strValueList.Count; i++)
+                    List<String> listValue = GetRegValueList(item);
+                    Dictionary<String, int> mapResult = GetRegResultList(item);
+                    for (int i = 0; i < listValue.Count; i++)
                     {
-                        String strValue = strValueList[i];
-                        int nResultInner = strResultList[strValue];
+                        String strValue = listValue[i];
+                        int nResultInner = mapResult[strValue];
                         if (nResultInner == 1)
                         {
                             strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultok") + " ";
@@ -1052,12 +1052,12 @@ namespace Jp.Velrivan.Checker.VersionChecker
                         {
                             strDisplay = strDisplay + strValue + " ";
                         }
-                        String strDescription = GetSelectItemCheckGlobalVersion(item);
+                        String strDescription = GetSelectItemCheckTitle(item);
                         if (strDescription != null)
                         {
                             strDisplay += strDescription;
                         }
-                        if (i+1 != strValueList.Count) 
+                        if (i+1 != listValue.Count) 
                         {
                             strDisplay += " ";
                         }
@@ -1088,17 +1088,17 @@ namespace Jp.Velrivan.Checker.VersionChecker
                             {
                                 strDisplay = strDisplay + GetSelectItemSameCheckValue(itemInner) + " ";
                             }
-                            String strDescription = GetSelectItemSameCheckGlobalVersion(itemInner);
+                            String strDescription = GetSelectItemSameCheckTitle(itemInner);
                             strDisplay += strDescription;
                         }
                         else
                         {
-                            List<String> strValueList = GetSameRegValueList(itemInner);
-                            Dictionary<String, int> strResultList = GetSameRegResultList(itemInner);
-                            for (int i = 0; i < strValueList.Count; i++)
+                            List<String> listValue = GetSameRegValueList(itemInner);
+                            Dictionary<String, int> mapResult = GetSameRegResultList(itemInner);
+                            for (int i = 0; i < listValue.Count; i++)
                             {
-                                String strRegValue = strValueList[i];
-                                int nResultInner = strResultList[strRegValue];
+                                String strRegValue = listValue[i];
+                                int nResultInner = mapResult[strRegValue];
                                 if (nResultInner == 1)
                                 {
                                     strDisplay = strDisplay + confFileReader.GetElementValueByTagName("checkresult", "resultok") + " ";
@@ -1120,9 +1120,9 @@ namespace Jp.Velrivan.Checker.VersionChecker
                                 {
                                     strDisplay = strDisplay + strRegValue + " ";
                                 }
-                                String strDescription = GetSelectItemSameCheckGlobalVersion(itemInner);
+                                String strDescription = GetSelectItemSameCheckTitle(itemInner);
                                 strDisplay += strDescription;
-                                if (i + 1 != strValueList.Count)
+                                if (i + 1 != listValue.Count)
                                 {
                                     strDisplay += " ";
                                 }

@@ -17,9 +17,9 @@ namespace Jp.Velrivan.Checker.VersionChecker
             strHostName = strHost;
         }
 		
-		public void SetFile(String strMsg)
+		public void SetFile(String strFile)
 		{
-			strFileOption = strMsg;
+			strFileOption = strFile;
 		}
 		
 		public void SetLogMode(String strMode)
@@ -78,8 +78,8 @@ namespace Jp.Velrivan.Checker.VersionChecker
 			strContent += strErrorMsg;
 			strContent += Environment.NewLine;
 			
-			bool overwrite = strLogmodeOption.Equals("new", StringComparison.InvariantCultureIgnoreCase) ? false : true;
-			using (StreamWriter outFile = new StreamWriter(destPath, overwrite, Encoding.GetEncoding("utf-8")))
+			bool append = strLogmodeOption.Equals("new", StringComparison.InvariantCultureIgnoreCase) ? false : true;
+			using (StreamWriter outFile = new StreamWriter(destPath, append, Encoding.GetEncoding("utf-8")))
 			{
 				outFile.Write(strContent);
 			}

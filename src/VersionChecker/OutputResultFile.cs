@@ -48,14 +48,14 @@ namespace Jp.Velrivan.Checker.VersionChecker
 			strDetailinfoOption = strDetail;
 		}
 		
-		public void SetBenchmarkID(string strMode)
+		public void SetBenchmarkID(string strBenchmarkID)
 		{
-			strBenchmarkIDOption = strMode;
+			strBenchmarkIDOption = strBenchmarkID;
 		}
 		
-		public void SetCpe(string strMode)
+		public void SetCpe(string strCpe)
 		{
-			strCpeOption = strMode;
+			strCpeOption = strCpe;
 		}
 		
 		public void SetProductList(List<string> listItem)

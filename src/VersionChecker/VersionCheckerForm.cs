@@ -186,7 +186,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
             // 検出結果：製品自身（インストールされている場合）と関連製品
             if (executeAct.GetProductInstalled(item) != null)
             {
-                AddFindings(mapData, executeAct.GetSelectItemCheckGlobalVersion(item), executeAct.GetV2ModeProduct(item),
+                AddFindings(mapData, executeAct.GetSelectItemCheckTitle(item), executeAct.GetV2ModeProduct(item),
                     executeAct.GetSelectItemCheckValue(item), executeAct.GetSelectItemCheckResult(item),
                     executeAct.GetRegValueList(item), executeAct.GetRegResultList(item));
             }
@@ -194,7 +194,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
             {
                 if (item.Equals(executeAct.GetProductSameCheck(itemInner)))
                 {
-                    AddFindings(mapData, executeAct.GetSelectItemSameCheckGlobalVersion(itemInner), executeAct.GetV2ModeProduct(itemInner),
+                    AddFindings(mapData, executeAct.GetSelectItemSameCheckTitle(itemInner), executeAct.GetV2ModeProduct(itemInner),
                         executeAct.GetSelectItemSameCheckValue(itemInner), executeAct.GetSelectItemSameCheckResult(itemInner),
                         executeAct.GetSameRegValueList(itemInner), executeAct.GetSameRegResultList(itemInner));
                 }

@@ -35,15 +35,15 @@ namespace Jp.Velrivan.Checker.Common.Parse
 		/// <param name="objectNode">file_objectの【Element Node】</param>
 		public void CollectObjectData(XmlNode objectNode)
 		{
-			XmlNodeList linkedList = objectNode.ChildNodes;
+			XmlNodeList childList = objectNode.ChildNodes;
 
-			for (int index = 0; index < linkedList.Count; index++)
+			for (int index = 0; index < childList.Count; index++)
 			{
-				if (linkedList.Item(index).NodeType != XmlNodeType.Element)
+				if (childList.Item(index).NodeType != XmlNodeType.Element)
 				{
 					continue;
 				}
-				XmlNode element = linkedList.Item(index);
+				XmlNode element = childList.Item(index);
 				string tag = element.Name;
 				//要素の保存
 				if (tag.Equals("filepath"))

@@ -28,15 +28,15 @@ namespace Jp.Velrivan.Checker.Common.Parse
 		/// <param name="objectNode">filehash58_objectの【Element Node】</param>
 		public void CollectObjectData(XmlNode objectNode)
 		{
-			XmlNodeList linkedList = objectNode.ChildNodes;
+			XmlNodeList childList = objectNode.ChildNodes;
 
-			for (int index = 0; index < linkedList.Count; index++)
+			for (int index = 0; index < childList.Count; index++)
 			{
-				if (linkedList.Item(index).NodeType != XmlNodeType.Element)
+				if (childList.Item(index).NodeType != XmlNodeType.Element)
 				{
 					continue;
 				}
-				XmlNode element = linkedList.Item(index);
+				XmlNode element = childList.Item(index);
 				string tag = element.Name;
 
 				//要素の保存
@@ -133,8 +133,8 @@ namespace Jp.Velrivan.Checker.Common.Parse
 					{
 						sb.Append("0");
 					}
-					string str2 = Convert.ToString(b, 16);
-					sb.Append(str2);
+					string strHex = Convert.ToString(b, 16);
+					sb.Append(strHex);
 				}
 			}
 			return sb.ToString();

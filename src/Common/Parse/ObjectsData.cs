@@ -36,15 +36,15 @@ namespace Jp.Velrivan.Checker.Common.Parse
 			XmlNodeList objectsNodeList = docElement.GetElementsByTagName("objects");
 			for (int index = 0; index < objectsNodeList.Count; index++)
 			{
-				XmlNodeList linkedList = objectsNodeList.Item(index).ChildNodes;
-				for (int index2 = 0; index2 < linkedList.Count; index2++)
+				XmlNodeList childList = objectsNodeList.Item(index).ChildNodes;
+				for (int index2 = 0; index2 < childList.Count; index2++)
 				{
-					XmlNode element = linkedList.Item(index2);
-					if (linkedList.Item(index2).NodeType == XmlNodeType.Element)
+					XmlNode element = childList.Item(index2);
+					if (childList.Item(index2).NodeType == XmlNodeType.Element)
 					{
 						// An element without an id attribute gets an empty-string id, and every
 						// element id is listed even if its type is not handled below.
-						string id = ((XmlElement)linkedList.Item(index2)).GetAttribute("id");
+						string id = ((XmlElement)childList.Item(index2)).GetAttribute("id");
 						listObjectsId.Add(id);
 
 						//file_objectの処理
@@ -68,9 +68,9 @@ namespace Jp.Velrivan.Checker.Common.Parse
 					//filehash58_objectの処理
 						else if ("filehash58_object".Equals(element.Name))
 						{
-							Filehash58Data objFil = new Filehash58Data();
-							objFil.CollectObjectData(element);
-							mapHash58[id] = objFil;
+							Filehash58Data objHash = new Filehash58Data();
+							objHash.CollectObjectData(element);
+							mapHash58[id] = objHash;
 						}
 					}
 				}

@@ -45,7 +45,7 @@ namespace Jp.Velrivan.Checker.Common.Util
         {
             StringBuilder description = new StringBuilder();
 
-            // Tokens 1 to 6 form a fixed header; from the seventh on, tokenCounter2 cycles 7, 8, 9
+            // Tokens 1 to 6 form a fixed header; from the seventh on, tabCounter2 cycles 7, 8, 9
             // so that every later group of three becomes one row of three columns.
             int tabCounter2 = 7;
             int count = 1;

@@ -26,37 +26,37 @@ namespace Jp.Velrivan.Checker.Common.Util
 
             for (int counter1 = 0; counter1 < parentList.Count; counter1++)
             {
-                XmlNode products = parentList.Item(counter1);
+                XmlNode node = parentList.Item(counter1);
                 // Returns an empty list when no parentTag element exists.
-                if (products.NodeType == XmlNodeType.Element)
+                if (node.NodeType == XmlNodeType.Element)
                 {
-                    XmlNodeList vendors = ((XmlElement)products).GetElementsByTagName("Vendor");
+                    XmlNodeList vendors = ((XmlElement)node).GetElementsByTagName("Vendor");
                     for (int counter2 = 0; counter2 < vendors.Count; counter2++)
                     {
-                        products = vendors.Item(counter2);
-                        if (products.NodeType == XmlNodeType.Element)
+                        node = vendors.Item(counter2);
+                        if (node.NodeType == XmlNodeType.Element)
                         {
-                            XmlNodeList productList = ((XmlElement)products).GetElementsByTagName("Product");
+                            XmlNodeList productList = ((XmlElement)node).GetElementsByTagName("Product");
                             for (int counter3 = 0; counter3 < productList.Count; counter3++)
                             {
-                                products = productList.Item(counter3);
-                                if (products.NodeType == XmlNodeType.Element)
+                                node = productList.Item(counter3);
+                                if (node.NodeType == XmlNodeType.Element)
                                 {
-                                    XmlNodeList ovalListList = ((XmlElement)products).GetElementsByTagName("OvalList");
+                                    XmlNodeList ovalListList = ((XmlElement)node).GetElementsByTagName("OvalList");
 
                                     for (int counter4 = 0; counter4 < ovalListList.Count; counter4++)
                                     {
-                                        products = ovalListList.Item(counter4);
-                                        if (products.NodeType == XmlNodeType.Element)
+                                        node = ovalListList.Item(counter4);
+                                        if (node.NodeType == XmlNodeType.Element)
                                         {
-                                            XmlNodeList ovalListItemList = ((XmlElement)products).GetElementsByTagName("OvalListItem");
+                                            XmlNodeList ovalListItemList = ((XmlElement)node).GetElementsByTagName("OvalListItem");
 
                                             for (int counter5 = 0; counter5 < ovalListItemList.Count; counter5++)
                                             {
-                                                products = ovalListItemList.Item(counter5);
-                                                if (products.NodeType == XmlNodeType.Element)
+                                                node = ovalListItemList.Item(counter5);
+                                                if (node.NodeType == XmlNodeType.Element)
                                                 {
-                                                    string oid = ((XmlElement)products).GetAttribute("oid");
+                                                    string oid = ((XmlElement)node).GetAttribute("oid");
                                                     ovalID.Add(oid);
                                                 }
                                             }

@@ -84,8 +84,8 @@ namespace Jp.Velrivan.Checker.Common.Util
                 else
                 {
                     // ルート直下にversioninfoタグがない場合は例外を投げる
-                    string strWithout = errReader.GetElementValueByTagName("errmsg", "VC050001");
-                    throw new VelriVanException("VC050001", strWithout);
+                    string strErr = errReader.GetElementValueByTagName("errmsg", "VC050001");
+                    throw new VelriVanException("VC050001", strErr);
                 }
             }
             catch (VelriVanException errException)
@@ -96,8 +96,8 @@ namespace Jp.Velrivan.Checker.Common.Util
             catch (Exception)
             {
                 // XMLの取得に失敗した場合は例外を投げる
-                string strDelete = errReader.GetElementValueByTagName("errmsg", "VC050002");
-                throw new VelriVanException("VC050002", strDelete);
+                string strErr = errReader.GetElementValueByTagName("errmsg", "VC050002");
+                throw new VelriVanException("VC050002", strErr);
             }
         }
     }
