@@ -122,7 +122,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// <summary>
 		/// レジストリテストの値リスト
 		/// </summary>
-		private Dictionary<string, int> listRegValue_result = null;
+		private Dictionary<string, int> mapRegValueResult = null;
 		
 		/// <summary>
 		/// レジストリテストの値リスト
@@ -254,7 +254,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// </summary>
 		/// <returns>PCから取得した値</returns>
 		public Dictionary<string, int> GetPCRegResultList (){
-			return this.listRegValue_result;
+			return this.mapRegValueResult;
 		}
 
 		/// <summary>
@@ -321,7 +321,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				
 				// Registry results are reset on every analysis, and the getters return these same
 				// instances.
-				listRegValue_result = new Dictionary<string,int>();
+				mapRegValueResult = new Dictionary<string,int>();
 				regValues = new List<string>();
 				
 				if(bV2Mode){
@@ -528,8 +528,8 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 									// any collected value compared equal (result 1). Otherwise it
 									// passes when any key matched at all.
 									if(testNode != testNode.ParentNode.SelectSingleNode("*") && bV2ModeAnalysis){
-										foreach (string tempVersion in listRegValue_result.Keys) {
-											if(1 == listRegValue_result[tempVersion]){
+										foreach (string tempVersion in mapRegValueResult.Keys) {
+											if(1 == mapRegValueResult[tempVersion]){
 												testCheckFlag = true;
 												break;
 											}
@@ -735,7 +735,6 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				// Definitionsについて解析
 				XmlNodeList definitionsNodeList = docElement.GetElementsByTagName("definitions").Item(0).ChildNodes;
 				for (int i = 0; i < definitionsNodeList.Count; i++) {
-					XmlNode analysisNode = definitionsNodeList.Item(i);
 					if (definitionsNodeList.Item(i).NodeType == XmlNodeType.Element) {
 						//IDを取得して、definitionの解析結果リストに保存する
 						string id = ((XmlElement)definitionsNodeList.Item(i)).GetAttribute("id");
@@ -1568,7 +1567,6 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 
 				XmlNodeList definitionsNodeList = doc.DocumentElement.GetElementsByTagName("definitions").Item(0).ChildNodes;
 				for (int i = 0; i < definitionsNodeList.Count; i++) {
-					XmlNode analysisNode = definitionsNodeList.Item(i);
 					if (definitionsNodeList.Item(i).NodeType == XmlNodeType.Element) {
 						string id = ((XmlElement)definitionsNodeList.Item(i)).GetAttribute("id");
 						if (strId.Equals(id)) {
@@ -1609,7 +1607,6 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 			try {
 				XmlNodeList definitionsNodeList = doc.DocumentElement.GetElementsByTagName("definitions").Item(0).ChildNodes;
 				for (int i = 0; i < definitionsNodeList.Count; i++) {
-					XmlNode analysisNode = definitionsNodeList.Item(i);
 					if (definitionsNodeList.Item(i).NodeType == XmlNodeType.Element) {
 						string id = ((XmlElement)definitionsNodeList.Item(i)).GetAttribute("id");
 						if (strId.Equals(id)) {
@@ -1650,7 +1647,6 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 
 				XmlNodeList definitionsNodeList = doc.DocumentElement.GetElementsByTagName("definitions").Item(0).ChildNodes;
 				for (int i = 0; i < definitionsNodeList.Count; i++) {
-					XmlNode analysisNode = definitionsNodeList.Item(i);
 					if (definitionsNodeList.Item(i).NodeType == XmlNodeType.Element) {
 						string id = ((XmlElement)definitionsNodeList.Item(i)).GetAttribute("id");
 						if (strId.Equals(id)) {
@@ -1828,7 +1824,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 							// match, and a later value with the same name overwrites the earlier
 							// result.
 							int changeValue = ValueCompare(operation, dataType, key.Substring(key.LastIndexOf("\\") + 1), regValues[i]) ? 1 : 2;
-							listRegValue_result[regValues[i]] = changeValue;
+							mapRegValueResult[regValues[i]] = changeValue;
 						}
 					}
 				}
@@ -1844,7 +1840,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 			}
 			
 			// The return value is always false. Results are passed back only through regValues,
-			// listRegValue_result and mapRecommendValue.
+			// mapRegValueResult and mapRecommendValue.
 			return false;
 		}
 	}

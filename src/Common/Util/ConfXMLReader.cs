@@ -76,15 +76,15 @@ namespace Jp.Velrivan.Checker.Common.Util
 			System.String path = System.Environment.CurrentDirectory;
 			int idx = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 			// Drops the last path segment, so the current directory's parent is the base.
-			System.String pPath = path.Substring(0, (idx) - (0));
+			System.String pPath = path.Substring(0, idx);
 
 			// パスに6_Toolが含まれないときは，もう一つ上の階層へ
-			if (path.IndexOf("6_Tool", System.StringComparison.OrdinalIgnoreCase) == - 1)
+			if (path.IndexOf("6_Tool", System.StringComparison.OrdinalIgnoreCase) == -1)
 			{
 				idx = pPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 				// This cuts from path rather than pPath, and idx came from pPath, which is a
 				// prefix of path, so the result is the grandparent; e.g. C:\a\b\c gives C:\a.
-				pPath = path.Substring(0, (idx) - (0));
+				pPath = path.Substring(0, idx);
 			}
 
 			return pPath + System.IO.Path.DirectorySeparatorChar + "4_Reference" + System.IO.Path.DirectorySeparatorChar + fileName.Replace('\\', System.IO.Path.DirectorySeparatorChar);

@@ -27,20 +27,18 @@ namespace Jp.Velrivan.Checker.Common.Util
             // as VC040013 even when the download would have worked.
             ErrConfXMLReader xmlErr = new ErrConfXMLReader("CONF\\errMsg.xml");
 
-            StringBuilder sb = new StringBuilder();
-
             try
             {
                 // The three public downloads differ only in name; each maps a 407 response to
                 // VC010020 and every other failure to VC050003.
                 return GetResponseCommon(reqURL);
             }
-            catch (WebException status)
+            catch (WebException ex)
             {
                 // A ProtocolError always carries an HttpWebResponse, so the cast holds here. A 407
                 // reaching this point means the proxy login dialog was cancelled or not shown.
-                if (status.Status == WebExceptionStatus.ProtocolError
-                    && ((HttpWebResponse)status.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                if (ex.Status == WebExceptionStatus.ProtocolError
+                    && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                 {
                     //認証中にキャンセルされた場合はここへ飛ぶ
                     throw new VelriVanException("VC010020", xmlErr.GetElementValueByTagName("errmsg", "VC010020"));
@@ -66,16 +64,14 @@ namespace Jp.Velrivan.Checker.Common.Util
         {
             ErrConfXMLReader xmlErr = new ErrConfXMLReader("CONF\\errMsg.xml");
 
-            StringBuilder sb = new StringBuilder();
-
             try
             {
                 return GetResponseCommon(reqURL);
             }
-            catch (WebException status)
+            catch (WebException ex)
             {
-                if (status.Status == WebExceptionStatus.ProtocolError
-                    && ((HttpWebResponse)status.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                if (ex.Status == WebExceptionStatus.ProtocolError
+                    && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                 {
                     //認証中にキャンセルされた場合はここへ飛ぶ
                     throw new VelriVanException("VC010020", xmlErr.GetElementValueByTagName("errmsg", "VC010020"));
@@ -101,16 +97,14 @@ namespace Jp.Velrivan.Checker.Common.Util
         {
             ErrConfXMLReader xmlErr = new ErrConfXMLReader("CONF\\errMsg.xml");
 
-            StringBuilder sb = new StringBuilder();
-
             try
             {
                 return GetResponseCommon(reqURL);
             }
-            catch (WebException status)
+            catch (WebException ex)
             {
-                if (status.Status == WebExceptionStatus.ProtocolError
-                    && ((HttpWebResponse)status.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
+                if (ex.Status == WebExceptionStatus.ProtocolError
+                    && ((HttpWebResponse)ex.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
                 {
                     //認証中にキャンセルされた場合はここへ飛ぶ
                     throw new VelriVanException("VC010020", xmlErr.GetElementValueByTagName("errmsg", "VC010020"));

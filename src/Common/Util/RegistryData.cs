@@ -100,7 +100,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                 return;
             }
             // A key with no asterisk is read directly, with no pattern matching.
-            if (!(strKey.IndexOf('*') != -1))
+            if (strKey.IndexOf('*') == -1)
             {
                 {
                     // strDataType must not be null here. A missing attribute gives an empty
@@ -125,7 +125,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                 var subKey = "";
                 List<string> listKey = new List<string>();
                 // Only the part after the last '^' is used to work out the search root.
-                string[] parentKey = strKey.Split(Convert.ToChar("^"));
+                string[] parentKey = strKey.Split('^');
                 {
                     foreach (string item in parentKey)
                     {
@@ -145,7 +145,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                 string wildkey = strKey;
                 // 存在するレジストリパスを再帰的に全てListに格納する
                 Reader.RegistryReader.GetRegKeys(strHive, key, listKey);
-                bool agrmatch = false;
+                bool bMatch = false;
                 // Pathのアスタリスクを正規表現に変換する
                 if (listKey.Count > 0)
                 {
@@ -162,7 +162,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                         //レジストリパスが存在するのかチェック
                         {
                             subKey = listKey[i];
-                            agrmatch = true;
+                            bMatch = true;
                             break;
                         }
                     }
@@ -176,7 +176,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                     else
                     {
                         // レジストリとステート要素が存在する場合
-                        if (agrmatch)
+                        if (bMatch)
                         {
                             if (strDataType.Equals("string") || strDataType.Equals("version"))
                             {

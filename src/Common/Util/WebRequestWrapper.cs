@@ -28,8 +28,6 @@ namespace Jp.Velrivan.Checker.Common.Util
         /// </summary>
         static WebRequestWrapper() {
             optionUi = "cui";
-
-            optionUi = "cui";
         }
 
 
