@@ -141,8 +141,8 @@ namespace Jp.Velrivan.Checker.VersionChecker
             //プロキシ認証有無判定
             if (!String.IsNullOrEmpty(proxyUserName) || !String.IsNullOrEmpty(proxyPassword))
             {
-                System.Net.NetworkCredential myNetworkCredentian = new System.Net.NetworkCredential(proxyUserName, proxyPassword);
-                System.Net.WebRequest.DefaultWebProxy.Credentials = myNetworkCredentian;
+                System.Net.NetworkCredential myNetworkCredential = new System.Net.NetworkCredential(proxyUserName, proxyPassword);
+                System.Net.WebRequest.DefaultWebProxy.Credentials = myNetworkCredential;
             }
         }
 
@@ -277,7 +277,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
             if (string.IsNullOrEmpty(strHostName))
             {
                 // システムエラーをスロ
-                throw new VelriVanException("XX000000", "システムエラーが発生しました。", 99);
+                throw new VelriVanException("XX000000", "システムエラーが発生しました。", (int)ExitCodeValue.EXIT_CODE_EXCEPTION);
             }
         }
 
@@ -460,23 +460,23 @@ namespace Jp.Velrivan.Checker.VersionChecker
             {
                 // Several CPE names may be given joined by "+"; each one is checked and normalised
                 // separately, and any bad entry aborts with exit code 1.
-                String[] cpePrams = strCpeOption.Split('+');
-                foreach (String count in cpePrams)
+                String[] cpeParams = strCpeOption.Split('+');
+                foreach (String cpe in cpeParams)
                 {
                     //CPE長さチェック
-                    if (count.Length > 255)
+                    if (cpe.Length > 255)
                     {
                         String errMsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC010030");
-                        throw new VelriVanException("VC010030", errMsg, 1);
+                        throw new VelriVanException("VC010030", errMsg, (int)ExitCodeValue.EXIT_CODE_OPTION);
                     }
 
                     // The check is case-insensitive because it runs on the upper-cased copy, and
                     // that upper-cased form is also what gets stored in listCpeOption.
-                    String strCpeCheck = count.ToUpper();
+                    String strCpeCheck = cpe.ToUpper();
                     if (strCpeCheck.IndexOf("CPE:") != 0)
                     {
                         String errMsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC010030");
-                        throw new VelriVanException("VC010030", errMsg, 1);
+                        throw new VelriVanException("VC010030", errMsg, (int)ExitCodeValue.EXIT_CODE_OPTION);
                     }
 
                     //「:/」の位置を取得する
@@ -514,7 +514,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                 // The platform is the only option that is mandatory; it reuses the same message
                 // code as a malformed CPE.
                 String errMsg = xmlReaderErr.GetElementValueByTagName("errmsg", "VC010030");
-                throw new VelriVanException("VC010030", errMsg, 1);
+                throw new VelriVanException("VC010030", errMsg, (int)ExitCodeValue.EXIT_CODE_OPTION);
             }
 
             // ベンチマークID指定がない場合はデフォルトのベンチマークIDを設定する

@@ -56,7 +56,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                 if (!mutex.WaitOne(0, false))
                 {
                     MessageBox.Show("閉じてから起動してください。", "メッセージ", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    Environment.ExitCode = 99;
+                    Environment.ExitCode = (int)ExitCodeValue.EXIT_CODE_EXCEPTION;
                     return;
                 }
 
@@ -89,7 +89,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                     errMsg= "システムエラーが発生しました。";
                 }
                 System.Windows.Forms.MessageBox.Show("エラーコード： " + errCode + Environment.NewLine+ "エラーメッセージ： " + errMsg, "メッセージ", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                Environment.ExitCode = 99;
+                Environment.ExitCode = (int)ExitCodeValue.EXIT_CODE_EXCEPTION;
 
             }
             finally
@@ -116,13 +116,13 @@ namespace Jp.Velrivan.Checker.VersionChecker
         public void ShowNotification()
         {
             // VC公開情報表示機能の有効可否を取得する。
-            bool? notificationEnabled = bool.TryParse(this.confFileReader.GetElementValueByTagName("notification", "enabled"), out bool parsedNotificationEnabled) ? parsedNotificationEnabled : true;
+            bool notificationEnabled = bool.TryParse(this.confFileReader.GetElementValueByTagName("notification", "enabled"), out bool parsedNotificationEnabled) ? parsedNotificationEnabled : true;
 
             // A setting that is missing or cannot be parsed counts as enabled, so the notice is on
             // by default.
-            if (notificationEnabled == true)
+            if (notificationEnabled)
             {
-                string Notification = null;
+                string strNotification = null;
                 try
                 {
                     // MyJVNサーバ側のドメインを取得
@@ -136,7 +136,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
                     System.Text.StringBuilder xmlString = this.objGetResponse.GetResponseVersion(url);
 
                     // 通知設定情報を取得する。
-                    Notification = VersionInfoXMLReader.GetNotification(xmlString.ToString(), FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
+                    strNotification = VersionInfoXMLReader.GetNotification(xmlString.ToString(), FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
                 }
                 catch (Exception e)
                 {
@@ -153,12 +153,12 @@ namespace Jp.Velrivan.Checker.VersionChecker
                 }
 
                 // A null or empty notice means there is nothing to show, and no dialog opens.
-                if (!string.IsNullOrEmpty(Notification))
+                if (!string.IsNullOrEmpty(strNotification))
                 {
-                    NoticeDialog noticeList = new NoticeDialog(Notification);
+                    NoticeDialog noticeDialog = new NoticeDialog(strNotification);
                     // The dialog is modal, so the checker window opens only after the notice is
                     // closed. The dialog result is not used.
-                    DialogResult diagResult    = noticeList.ShowDialog();
+                    noticeDialog.ShowDialog();
                 }
             }
         }
@@ -215,7 +215,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
             catch (Exception)
             {
                 string strMessageMemoryErr = this.xmlReaderErr.GetElementValueByTagName("errmsg", "VC040014");
-                throw new VelriVanException("VC040014", strMessageMemoryErr, 99);
+                throw new VelriVanException("VC040014", strMessageMemoryErr, (int)ExitCodeValue.EXIT_CODE_EXCEPTION);
             }
         }
     }
