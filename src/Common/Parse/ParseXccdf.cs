@@ -524,20 +524,20 @@ namespace Jp.Velrivan.Checker.Common.Parse
             List<string> selectIdRefList = new List<string>();
 
             // Profileノード要素取得
-            XmlNodeList profieNodeList = ((System.Xml.XmlElement)benchNodeList.Item(0)).GetElementsByTagName("Profile");
+            XmlNodeList profileNodeList = ((System.Xml.XmlElement)benchNodeList.Item(0)).GetElementsByTagName("Profile");
 
             // Having no Profile at all is an error, but Profiles whose id does not match the
             // Benchmark id are silently ignored, and an empty list is then returned.
-            if (0 < profieNodeList.Count)
+            if (0 < profileNodeList.Count)
             {
-                for (int i = 0; i < profieNodeList.Count; i++)
+                for (int i = 0; i < profileNodeList.Count; i++)
                 {
                     // benchmarkId comes from GetAttribute, so it is an empty string rather than
                     // null when the id is missing.
-                    if (benchmarkId.Equals(((System.Xml.XmlElement)profieNodeList.Item(i)).GetAttribute("id")))
+                    if (benchmarkId.Equals(((System.Xml.XmlElement)profileNodeList.Item(i)).GetAttribute("id")))
                     {
                         // <select>要素ID取得
-                        XmlNodeList selectNodeList = ((System.Xml.XmlElement)profieNodeList.Item(i)).GetElementsByTagName("select");
+                        XmlNodeList selectNodeList = ((System.Xml.XmlElement)profileNodeList.Item(i)).GetElementsByTagName("select");
                         if (0 < selectNodeList.Count)
                         {
                             for (int j = 0; j < selectNodeList.Count; j++)
@@ -757,10 +757,10 @@ namespace Jp.Velrivan.Checker.Common.Parse
         /// <summary>
         /// Benchmark IDをselectorに持つvalue要素から推奨値を取得する（未設定の製品項目のみ）
         /// </summary>
-        private void SetMapRecValue(XmlNodeList valueNodeList, int itemPos, String chkItemName)
+        private void SetMapRecValue(XmlNodeList valueNodeList, int valuePos, String chkItemName)
         {
             // value要素取得
-            XmlNodeList valueNodeList2 = ((System.Xml.XmlElement)valueNodeList.Item(itemPos)).GetElementsByTagName("value");
+            XmlNodeList valueNodeList2 = ((System.Xml.XmlElement)valueNodeList.Item(valuePos)).GetElementsByTagName("value");
             // 選別方法で取得
             for (int i = 0; i < valueNodeList2.Count; i++)
             {
@@ -822,10 +822,10 @@ namespace Jp.Velrivan.Checker.Common.Parse
         private void SetMapRuleTitle(XmlNodeList ruleNodeList, int itemPos, String chkItemName)
         {
             // ルールタイトル取得
-            XmlNodeList checkNodeList = ((System.Xml.XmlElement)ruleNodeList.Item(itemPos)).GetElementsByTagName("title");
-            if (checkNodeList.Count != 0 && checkNodeList.Item(0).NodeType == System.Xml.XmlNodeType.Element)
+            XmlNodeList titleNodeList = ((System.Xml.XmlElement)ruleNodeList.Item(itemPos)).GetElementsByTagName("title");
+            if (titleNodeList.Count != 0 && titleNodeList.Item(0).NodeType == System.Xml.XmlNodeType.Element)
             {
-                XmlNode childNode = ((System.Xml.XmlElement)checkNodeList.Item(0)).FirstChild;
+                XmlNode childNode = ((System.Xml.XmlElement)titleNodeList.Item(0)).FirstChild;
                 if (childNode != null)
                 {
                     // ルールタイトル
