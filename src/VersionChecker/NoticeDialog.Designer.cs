@@ -29,7 +29,7 @@ namespace Jp.Velrivan.Checker.VersionChecker
         private void InitializeComponent()
         {
             this.textBoxNotice = new System.Windows.Forms.TextBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.buttonOK = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // textBoxNotice
@@ -42,23 +42,23 @@ namespace Jp.Velrivan.Checker.VersionChecker
             this.textBoxNotice.Size = new System.Drawing.Size(360, 120);
             this.textBoxNotice.TabIndex = 1;
             // 
-            // button1
+            // buttonOK
             // 
-            this.button1.Location = new System.Drawing.Point(297, 140);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 0;
-            this.button1.Text = " O K ";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.buttonOK.Location = new System.Drawing.Point(297, 140);
+            this.buttonOK.Name = "buttonOK";
+            this.buttonOK.Size = new System.Drawing.Size(75, 23);
+            this.buttonOK.TabIndex = 0;
+            this.buttonOK.Text = " O K ";
+            this.buttonOK.UseVisualStyleBackColor = true;
+            this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
             // 
             // NoticeDialog
             // 
-            this.AcceptButton = this.button1;
+            this.AcceptButton = this.buttonOK;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(384, 175);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.buttonOK);
             this.Controls.Add(this.textBoxNotice);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
@@ -75,6 +75,6 @@ namespace Jp.Velrivan.Checker.VersionChecker
         #endregion
 
         private System.Windows.Forms.TextBox textBoxNotice;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button buttonOK;
     }
 }

@@ -27,12 +27,12 @@ namespace Jp.Velrivan.Checker.VersionChecker
             SysConfXMLReader sysConfXmlReader = new SysConfXMLReader("CONF\\sysconfig.xml");
 
             this.Text = sysConfXmlReader.GetElementValueByTagName("labels", "noticedlg_title");
-            button1.Text = sysConfXmlReader.GetElementValueByTagName("labels", "noticedlg_button1");
+            buttonOK.Text = sysConfXmlReader.GetElementValueByTagName("labels", "noticedlg_button1");
 
             textBoxNotice.Text = this.notice;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonOK_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.OK;
             this.Close();

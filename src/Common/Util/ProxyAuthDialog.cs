@@ -49,8 +49,8 @@ namespace Jp.Velrivan.Checker.Common.Util
             labelUserId.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_username");
             labelPassword.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_password");
             checkBoxSave.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_checktxt");
-            button1.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_button1");
-            button2.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_button2");
+            buttonOK.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_button1");
+            buttonCancel.Text = sysConfXmlReader.GetElementValueByTagName("labels", "proxydlg_button2");
 
             // Pre-fills the fields with the credentials the proxy currently holds, so the user can
             // just confirm.
@@ -58,7 +58,7 @@ namespace Jp.Velrivan.Checker.Common.Util
             textBoxPassword.Text = this.password;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonOK_Click(object sender, EventArgs e)
         {
             this.username = textBoxUserName.Text;
             this.password = textBoxPassword.Text;
@@ -74,7 +74,7 @@ namespace Jp.Velrivan.Checker.Common.Util
             this.Close();
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonCancel_Click(object sender, EventArgs e)
         {
             this.DialogResult = DialogResult.Cancel;
             this.Close();
