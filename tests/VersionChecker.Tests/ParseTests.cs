@@ -187,7 +187,7 @@ namespace Jp.Velrivan.Checker.Tests
             Assert.Equal("o1", data.mapLocalVar["v1"].strObjectref);
             Assert.Equal("C:\\Tools", data.mapLocalVar["v2"].strLiteralcomponent);
             Assert.Equal(new[] { "1.0", "2.0" }, data.mapConstantVar["v3"].listValue);
-            Assert.Equal(new[] { "5" }, data.mapExternalVar["v4"].listPpossiblevalue);
+            Assert.Equal(new[] { "5" }, data.mapExternalVar["v4"].listPossiblevalue);
             Assert.Equal(new[] { "6" }, data.mapExternalVar["v4"].listPossiblerestriction);
         }
 

@@ -285,8 +285,8 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// <summary>
 		/// OVAL解析
 		/// </summary>
-		/// <param name="strTagetOvalId">対象IDのOVAL</param>
-		public void AnalysisOvalData(string strTagetOvalId, bool bV2Mode) {
+		/// <param name="strTargetOvalId">対象IDのOVAL</param>
+		public void AnalysisOvalData(string strTargetOvalId, bool bV2Mode) {
 			
 			try {
 				XmlElement docElement = doc.DocumentElement;
@@ -474,7 +474,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 									// first definition's id. Otherwise VC030003 is raised. Every
 									// test overwrites mapTestId for that id, so the last recorded
 									// test wins.
-									string id = GetDefinitionID(docElement, strTagetOvalId);
+									string id = GetDefinitionID(docElement, strTargetOvalId);
 									if (id == null) {
 										bSetMessage = true;
 										throw new VelriVanException("VC030003", this.xmlReaderErr.GetElementValueByTagName("errmsg", "VC030003"));
@@ -517,7 +517,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 									// The last collected subkey value is the one shown, and an
 									// empty string is shown when nothing matched.
 									mapPcValue[testId] = (regValues.Count == 0) ? String.Empty : regValues[regValues.Count - 1];
-									string id = GetDefinitionID(docElement, strTagetOvalId);
+									string id = GetDefinitionID(docElement, strTargetOvalId);
 									if (id == null) {
 										bSetMessage = true;
 										throw new VelriVanException("VC030003", this.xmlReaderErr.GetElementValueByTagName("errmsg", "VC030003"));
@@ -611,7 +611,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 									if(!string.IsNullOrEmpty(objectReg.strValue)){
 										mapPcValue[testId] = objectReg.strValue;
 										mapRecommendValue[testId] = recommendValue;
-										string id = GetDefinitionID(docElement, strTagetOvalId);
+										string id = GetDefinitionID(docElement, strTargetOvalId);
 										if (id == null) {
 											bSetMessage = true;
 											throw new VelriVanException("VC030003", this.xmlReaderErr.GetElementValueByTagName("errmsg", "VC030003"));
@@ -711,7 +711,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 								if (!string.IsNullOrEmpty(value)) {
 									mapPcValue[testId] = value;
 									mapRecommendValue[testId] = recommendValue;
-									string id = GetDefinitionID(docElement, strTagetOvalId);
+									string id = GetDefinitionID(docElement, strTargetOvalId);
 									if (id == null) {
 										bSetMessage = true;
 										throw new VelriVanException("VC030003", this.xmlReaderErr.GetElementValueByTagName("errmsg", "VC030003"));
@@ -1366,8 +1366,8 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 				}
 				if(variableData.mapExternalVar.ContainsKey(strVariablesId)){
 					ExternalvariableData extVariableData = variableData.mapExternalVar[strVariablesId];
-					if(extVariableData.listPpossiblevalue.Count != 0 ){
-						strValue = extVariableData.listPpossiblevalue[0];
+					if(extVariableData.listPossiblevalue.Count != 0 ){
+						strValue = extVariableData.listPossiblevalue[0];
 					}
 				}
 			}
@@ -1489,10 +1489,10 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 		/// <param name="strId">取得するメタデータのID</param>
 		/// <param name="nSetMapTitleValue">jvn-title取得数</param>
 		/// <param name="nSetMapIdValue">jvn-ref.id取得数</param>
-		/// <param name="nSetMapRulValue">jvn-ref.url取得数</param>
+		/// <param name="nSetMapUrlValue">jvn-ref.url取得数</param>
 		/// <returns>タイトル情報</returns>
 		private string GetDefinitionMetadata(XmlNode metadataNode, string strId,
-			int nSetMapTitleValue, int nSetMapIdValue, int nSetMapRulValue) {
+			int nSetMapTitleValue, int nSetMapIdValue, int nSetMapUrlValue) {
 
 			string result = null;
 
@@ -1520,7 +1520,7 @@ namespace Jp.Velrivan.Checker.Common.Parse {
 										result = jvnMetaNode.InnerText;
 									}
 								} else if (tagName.Equals("jvnmeta:reference")) {
-									if (nSetMapRulValue == 2) {
+									if (nSetMapUrlValue == 2) {
 										result = ((XmlElement)jvnMetaNode).GetAttribute("ref_url");
 									} else if (nSetMapIdValue == 2) {
 										result = ((XmlElement)jvnMetaNode).GetAttribute("ref_id");

@@ -110,7 +110,7 @@ namespace Jp.Velrivan.Checker.Common.Util
                     for (int possValueIdx = 0; possValueIdx < possvalue.Count; possValueIdx++)
                     {
                         String value = possvalue.Item(possValueIdx).InnerText;
-                        extervariables.listPpossiblevalue.Add(value);
+                        extervariables.listPossiblevalue.Add(value);
                     }
                     XmlNodeList possrest = ((System.Xml.XmlElement)exterlist.Item(externIdx)).GetElementsByTagName("possible_restriction");
                     for (int possRestIdx = 0; possRestIdx < possrest.Count; possRestIdx++)
@@ -143,7 +143,7 @@ namespace Jp.Velrivan.Checker.Common.Util
         public String strId = null;
         public String strDatatype = null;
         public String strOperation = null;
-        public List<String> listPpossiblevalue = new List<String>();
+        public List<String> listPossiblevalue = new List<String>();
         public List<String> listPossiblerestriction = new List<String>();
     }
 
